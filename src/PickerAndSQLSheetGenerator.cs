@@ -1,0 +1,191 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Xml;
+using System.Data.SqlClient;
+using Aspose.Cells;
+using System.Linq;
+
+namespace ELTADOR.BPS.TranslationImportExport
+{
+    /// <summary>
+    /// Builds the sheet of picker and SQL grid column names for one workflow, plus the translation
+    /// column for the chosen language.
+    /// </summary>
+    class PickerAndSQLSheetGenerator
+    {
+        #region Picker and SQl Grid Generator
+        internal static void Generate_PickerAndSQLGridColumns(Worksheet ws, SqlConnection conn, string defId, string lanId, string lanName)
+        {
+            // The language name becomes a quoted column alias inside the SQL text, so single
+            // quotes are doubled. Only defId goes through a parameter.
+            string safeLanName = lanName == null ? null : lanName.Replace("'", "''");
+            string qry_PickerAndSQLGridColumns = string.Format(@"select * from (
+            select 'xx' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'PickerColumnName' as Obj_Name,WFCON_Config as Value, ' 'as'{0}' from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) join WFFieldDefinitions on (WFCON_FDEFID=fdef_id and FDEF_WFFieldTypeID in (4,14)) where def_id=@defId
+            union all
+            select 'yy' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'SQLColumnName' as Obj_Name,WFCON_Config, ' ' as'{0}' from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) join WFFieldDefinitions on (WFCON_FDEFID=fdef_id and FDEF_WFFieldTypeID in (22)) where def_id=@defId
+            union all
+            select 'zz' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'SQLRowColumnName' as Obj_Name,WFCON_Config as Value, ' 'as'{0}' from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) join WFFieldDefinitions on (WFCON_FDEFID=fdef_id and FDEF_WFFieldTypeID =16) where def_id=@defId
+            ) tab order by elemid asc ,Obj_Name desc", safeLanName);
+            // A null defId becomes DBNull. "def_id = NULL" matches no row, so the sheet then has
+            // headers only.
+            DataTable dtResult = ExportHelper.GetDataTableFromSQL(conn, qry_PickerAndSQLGridColumns, new SqlParameter("@defId", (object)defId ?? DBNull.Value));
+            // Clone copies only the columns, and the translation column is named after the
+            // language. GenerateSQL and GeneratePicker index rows by lanName, so that name must
+            // match this column exactly.
+            DataTable dt = dtResult.Clone();
+            dt.Clear();
+
+            for (int i = 0; i < dtResult.Rows.Count; i++)
+            {
+                // Each Value is a configuration XML document. An empty value skips the row, while
+                // malformed XML throws and stops the export.
+                string configValues = dtResult.Rows[i]["Value"].ToString() ?? "";
+                if (!string.IsNullOrEmpty(configValues))
+                {
+                    XmlDocument xmlDoc = new XmlDocument();
+                    // Turning off the resolver stops external entities and DTDs from being fetched
+                    // while the configuration is parsed.
+                    xmlDoc.XmlResolver = null;
+                    xmlDoc.LoadXml(configValues);
+                    XmlNodeList chooseNodes = xmlDoc.SelectNodes("/configuration/choose");
+                    XmlNodeList sqlgridNodes = xmlDoc.SelectNodes("/configuration/sqlgrid");
+                    XmlNodeList select = xmlDoc.SelectNodes("/configuration/select");
+                    // A single configuration can hold more than one block type, so it can add rows
+                    // from each of them.
+                    if (chooseNodes != null && chooseNodes.Count > 0)
+                    {
+                        GeneratePicker(xmlDoc, dtResult, chooseNodes, dt, i, lanName);
+                    }
+                    if (sqlgridNodes != null && sqlgridNodes.Count > 0)
+                    {
+                        GenerateSQL(xmlDoc, dtResult, sqlgridNodes, dt, i, lanName);
+                    }
+                    if (select != null && select.Count > 0)
+                    {
+                        GenerateSQL(xmlDoc, dtResult, select, dt, i, lanName);
+                    }
+                }
+            }
+
+            // True writes the column names as row 1, which the styling step treats as the header
+            // row.
+            ws.Cells.ImportDataTable(dt, true, "A1");
+            ExportHelper.SetStyle(ws);
+        }
+
+        /// <summary>
+        /// Adds one row per displayNamesMappings entry. The translation is filled only when a
+        /// translations entry has the same fieldname and its language matches lanName, compared
+        /// after trimming and case-sensitively.
+        /// </summary>
+        internal static void GenerateSQL(XmlDocument xmlDoc, DataTable dt_temp, XmlNodeList nodes, DataTable dt, int i, string lanName)
+        {
+            foreach (XmlNode node in nodes)
+            {
+                foreach (XmlNode displayNamesMappings in node.SelectNodes("displayNamesMappings"))
+                {
+                    DataRow dr = dt.NewRow();
+                    dr["ObjID"] = dt_temp.Rows[i]["ObjID"];
+                    dr["ElemID"] = dt_temp.Rows[i]["ElemID"];
+                    dr["Info"] = dt_temp.Rows[i]["Info"];
+                    dr["Obj_Name"] = dt_temp.Rows[i]["Obj_Name"];
+                    // A mapping without a columnName child throws here.
+                    dr["Value"] = displayNamesMappings.SelectSingleNode("columnName").InnerText;
+                    foreach (XmlNode transalations in node.SelectNodes("translations"))
+                    {
+                        if (transalations.SelectSingleNode("fieldname") != null &&
+                            string.Equals(transalations.SelectSingleNode("fieldname").InnerText.ToString(), dr["Value"].ToString(), StringComparison.InvariantCulture))
+                        {
+                            dr["Value"] = transalations.SelectSingleNode("fieldname").InnerText.ToString();
+                            if (transalations.SelectSingleNode("fieldtranslation//language") != null &&
+                                transalations.SelectSingleNode("fieldtranslation//language") != null &&
+                                string.Equals(transalations.SelectSingleNode("fieldtranslation//language").InnerText.ToString().Trim(), lanName.Trim(), StringComparison.InvariantCulture))
+                            {
+                                // When several translations match, the last one wins.
+                                dr[lanName] = transalations.SelectSingleNode("fieldtranslation//translationValue").InnerText;
+                            }
+                        }
+                    }
+                    dt.Rows.Add(dr);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Expands the picker's ";"-separated "fields" list into one row per field. Each field's
+        /// text before "#" becomes the row's value, and its position in the list becomes the key
+        /// that fieldname is compared against. For example, "a#x;b#y" gives keys 0 and 1 with
+        /// values "a" and "b".
+        /// </summary>
+        internal static void GeneratePicker(XmlDocument xmlDoc, DataTable dt_temp, XmlNodeList nodes, DataTable dt, int i, string lanName)
+        {
+            List<KeyValuePair<int, string>> enums = new List<KeyValuePair<int, string>>();
+            XmlNodeList node = xmlDoc.SelectNodes("/configuration/choose/fields");
+            if (node != null && node.Count > 0)
+            {
+                string[] v = node[0].InnerText.Split(';');
+                int j = 0;
+                foreach (string s in v)
+                {
+                    enums.Add(new KeyValuePair<int, string>(j, s.Split('#')[0]));
+                    j = j + 1;
+                }
+                // Rows are produced only when the source Value itself contains a ";". A value
+                // without one adds nothing.
+                if (dt_temp.Rows[i]["Value"].ToString().Split(';').Length > 1)
+                {
+                    foreach (XmlNode displayNamesMappings in nodes)
+                    {
+                        foreach (var items in enums)
+                        {
+                            bool isDataFound = false;
+                            DataRow dr = dt.NewRow();
+                            dr["ObjID"] = dt_temp.Rows[i]["ObjID"];
+                            dr["ElemID"] = dt_temp.Rows[i]["ElemID"];
+                            dr["Info"] = dt_temp.Rows[i]["Info"];
+                            dr["Obj_Name"] = dt_temp.Rows[i]["Obj_Name"];
+                            dr["Value"] = items.Value;
+                            foreach (XmlNode transalations in displayNamesMappings.SelectNodes("translations"))
+                            {
+                                if (transalations.SelectSingleNode("fieldtranslation//translationValue") != null)
+                                {
+                                    dr["Value"] = items.Value;
+
+                                    XmlNodeList fieldTrans = transalations.SelectNodes("fieldtranslation");
+                                    if (fieldTrans.Count > 0)
+                                    {
+                                        foreach (XmlNode field in fieldTrans)
+                                        {
+                                            if (string.Equals(field.SelectSingleNode("language").InnerText.ToString().Trim(), lanName.Trim(), StringComparison.InvariantCulture))
+                                            {
+                                                string fieldName = transalations.SelectSingleNode("fieldname").InnerText;
+                                                if (string.Equals(fieldName, items.Key.ToString(), StringComparison.InvariantCulture))
+                                                {
+                                                    dr[lanName] = field.SelectSingleNode("translationValue").InnerText.ToString();
+                                                    // The row is added each time a translation matches.
+                                                    // If a second match tries to add the same row again,
+                                                    // DataRowCollection throws.
+                                                    dt.Rows.Add(dr);
+                                                    isDataFound = true;
+                                                }
+                                            }
+                                        }
+                                    }
+                                }
+                            }
+
+                            // Fields with no matching translation are still listed, leaving the
+                            // translation cell empty.
+                            if (!isDataFound)
+                            {
+                                dt.Rows.Add(dr);
+                            }
+                        }
+                    }
+                }
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+#nullable enable
+
+namespace ELTADOR.BPS.TranslationImportExport
+{
+    public class VersionChecker
+    {
+        private static readonly List<int> SupportedVersions = new List<int>() { 2020, 2021 };
+        public bool IsVersionCorrect(string branchNumber)
+        {
+            var branch = branchNumber.Split('_')[0];
+
+            if (branch.Equals("main", StringComparison.InvariantCultureIgnoreCase))
+                return false;
+
+            var version = int.Parse(branch);
+            return SupportedVersions.Contains(version);
+        }
+    }
+}
