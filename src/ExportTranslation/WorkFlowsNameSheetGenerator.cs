@@ -3,7 +3,6 @@ using Newtonsoft.Json;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Text;
-using ELTADOR.BPS.TranslationImportExport.TranslationImPorting;
 
 namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
 {
