@@ -163,7 +163,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         /// </summary>
         internal void ExportProcess(string path)
         {
-            Export(path, ProcessSheets, processComboBox.SelectedValue.ToString());
+            Export(path, ProcessSheets, processComboBox.SelectedValue?.ToString());
         }
 
         /// <summary>
@@ -172,7 +172,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         /// </summary>
         internal void ExportApplication(string path)
         {
-            Export(path, ApplicationSheets, applicationComboBox.SelectedValue.ToString());
+            Export(path, ApplicationSheets, applicationComboBox.SelectedValue?.ToString());
         }
 
         private void Export(string path, (string Name, SheetGenerator Generate)[] sheets, string id)

@@ -23,5 +23,34 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             Assert.Equal("Urlopy", form.processComboBox.Text);
             Assert.Equal("Kadry", form.applicationComboBox.Text);
         }
+
+        [Theory]
+        [InlineData("2019_5", "1400")]
+        [InlineData("2020_7", "1400")]
+        [InlineData("main", "1390")]
+        public void VersionGateRefusesWhatBothChecksDoNotAccept(string branchNumber, string dbVersion)
+        {
+            using var db = new StandIn();
+            db.Execute($"update GlobalParameters set PRM_Value = N'{branchNumber}' where PRM_Name = N'BranchNumber'; update GlobalParameters set PRM_Value = N'{dbVersion}' where PRM_Name = N'DBVersion'");
+            var messages = new List<string>();
+
+            using var form = db.OpenWindow(messages);
+
+            var supported = branchNumber == "2020_7";
+            Assert.Equal(supported ? new string[0] : new[] { Resources.UnableToUseToolInCurrentBPSVersion }, messages);
+            Assert.Equal(supported, form.exportProcessButton.Enabled && form.exportApplicationButton.Enabled && form.importButton.Enabled);
+        }
+
+        [Fact]
+        public void UnreachableDatabaseShowsTheConnectionMessage()
+        {
+            using var db = new StandIn();
+            var messages = new List<string>();
+
+            using var form = db.OpenWindow(messages, "Data Source=127.0.0.1,1;Initial Catalog=BPS;User ID=sa;Password=sa;Connect Timeout=2");
+
+            Assert.Equal(new[] { Resources.UnableToConnectDatabase }, messages);
+            Assert.False(form.importButton.Enabled);
+        }
     }
 }
