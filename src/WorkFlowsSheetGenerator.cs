@@ -22,6 +22,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             queryBuilder.AppendLine(Generate_WorkFlowDocumentationDescription(ProcID, LanID, LanName));
             queryBuilder.AppendLine(@" union all ");
             queryBuilder.AppendLine(Generate_WorkFlowParentAttachmentTabName(ProcID, LanID, LanName, conn));
+            queryBuilder.AppendLine(Generate_WorkFlowChildAttachmentTabName(ProcID, LanID, LanName, conn));
             queryBuilder.AppendLine(Generate_WorkFlowCustomAttachmentSecondTabName(ProcID, LanID, LanName, conn));
             queryBuilder.AppendLine(Generate_WorkFlowCustomAttachmentThirdTabName(ProcID, LanID, LanName, conn));
             queryBuilder.AppendLine(Generate_WorkFlowCustomAttachmentTabName(ProcID, LanID, LanName, conn));

@@ -29,7 +29,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
               (81, null, 10, 21, N'Sprawdź', N'<configuration><ExecuteValidationQuery><ValidationErrorMessage>Błąd walidacji</ValidationErrorMessage><ValidationSuccedMessage>Poprawne</ValidationSuccedMessage></ExecuteValidationQuery></configuration>');
             insert into WFActionGroups values (90, 30, N'Grupa akcji', N'Opis grupy');
             insert into WFMessageTemplates values (100, 5, N'Powiadomienie', N'Temat', N'Nagłówek', N'Podtytuł', N'Treść', N'Temat DW', N'Nagłówek DW', N'Treść DW');
-            insert into Translates (TRANS_OBJID, TRANS_ELEMID, TRANS_LANID, TRANS_Name) values (1, 5, 2, N'Leave'), (5, 30, 2, N'Approval'), (7, 40, 2, N'Approve'), (23, 80, 2, N'Create task'), (28, 10, 1, N'Podrzędne PL')";
+            insert into Translates (TRANS_OBJID, TRANS_ELEMID, TRANS_LANID, TRANS_Name) values (1, 5, 2, N'Leave'), (5, 30, 2, N'Approval'), (7, 40, 2, N'Approve'), (23, 80, 2, N'Create task'), (28, 10, 2, N'Child tab')";
 
         /// <summary>
         /// Application 7 with a start, a dashboard of two rows, a report with a column header and a
@@ -39,7 +39,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             insert into WFApplications values (7, N'Kadry', N'Aplikacja kadrowa', N'KDR');
             insert into AppStarts values (8, 7, N'Nowy wniosek', N'Opis startu');
             insert into AppDashboards values (9, 7, N'Pulpit', N'Opis pulpitu', N'[{""controls"":[{""type"":1,""configuration"":{""alt"":""Logo"",""altTranslations"":[{""languageName"":""English (US)"",""value"":""Logo EN"",""languageId"":""2""}]}}]},{""controls"":[{""type"":3,""configuration"":{""checkedReport"":{""displayName"":""Raport urlopów"",""nameTranslations"":[]}}}]}]');
-            insert into AppReports values (11, 7, 3, N'Raport urlopów', N'Opis raportu', N'<XmlSweConfig><ColumnsAndHeaders><Items><FieldName>Kwota</FieldName><Prompt>Kwota</Prompt><Header>Polish%^%Kwota%+%English (US)%^%Amount</Header></Items></ColumnsAndHeaders></XmlSweConfig>');
+            insert into AppReports values (11, 7, 3, N'Raport urlopów', N'Opis raportu', N'<XmlSweConfig><ColumnsAndHeaders><Items><FieldName>Kwota</FieldName><Prompt>Kwota</Prompt><Header>Polish%^%Kwota%+%English (US)%^%Amount</Header></Items><Items><FieldName>Data</FieldName><Prompt>Data</Prompt></Items></ColumnsAndHeaders></XmlSweConfig>');
             insert into AppReportViews values (12, 11, N'Wykres', null, N'{""ChartLevels"":[{""Id"":1,""View"":{""Title"":{""Original"":""Tytuł"",""Translations"":[{""LanguageName"":""English (US)"",""Value"":""Title""}]},""HorizontalAxisLabel"":{""Original"":""Oś X"",""Translations"":[]},""VerticalAxisLabel"":""plain""}}]}');
             insert into Translates (TRANS_OBJID, TRANS_ELEMID, TRANS_LANID, TRANS_Name) values (51, 7, 2, N'HR'), (63, 8, 2, N'New request')";
 
@@ -66,6 +66,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             Assert.NotNull(Sheets.Row(workbook, "Processes", "17", "Dokumentacja procesu"));
             Assert.NotNull(Sheets.Row(workbook, "WorkFlows", "3", "Wniosek"));
             Assert.NotNull(Sheets.Row(workbook, "WorkFlows", "29", "Nadrzędne"));
+            Assert.NotNull(Sheets.Row(workbook, "WorkFlows", "28", "Podrzędne", "Child tab"));
             Assert.NotNull(Sheets.Row(workbook, "DocTypes", "20", "Dokumentacja typu"));
             Assert.NotNull(Sheets.Row(workbook, "Steps", "5", "Wniosek/Akceptacja", "Approval"));
             Assert.Equal(new[] { "7", "40", "Wniosek/Akceptacja", "PathName", "Zatwierdź", "Approve", "", "" }, Sheets.Row(workbook, "PathAndTasks", "PathName"));

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Aspose.Cells;
+using Xunit;
 
 namespace ELTADOR.BPS.TranslationImportExport.Tests
 {
@@ -41,6 +42,17 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         public static string[] Row(Workbook workbook, string name, params string[] texts)
         {
             return Rows(workbook, name).FirstOrDefault(row => texts.All(row.Contains));
+        }
+
+        /// <summary>
+        /// Writes value into the given column of the row that holds all the given texts, as a
+        /// translator would.
+        /// </summary>
+        public static void Fill(Workbook workbook, string name, int column, string value, params string[] texts)
+        {
+            var row = Rows(workbook, name).FindIndex(r => texts.All(r.Contains));
+            Assert.True(row > 0, $"no row with {string.Join(", ", texts)} in {name}");
+            Sheet(workbook, name).Cells[row, column].Value = value;
         }
     }
 }

@@ -33,9 +33,9 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
         private static void TransformConfiguration(string lanName, JArray configurationArray, string typeIdFromExcel, string value, string translatedValue, string lanId, int orderFromExcel)
         {
+            int i=0;
             foreach (var jToken in configurationArray)
             {
-                int i=0;
                 foreach (var controlsToken in jToken.SelectTokens("controls"))
                 {
                     foreach (var control in controlsToken)
