@@ -10,7 +10,7 @@ server=$!
 trap 'kill $server' EXIT
 sleep 2
 if [ -n "${DISPLAY:-}" ]; then
-    MONO_IOMAP=all mono src/bin/Debug/net48/TranslationImportExport.exe
+    mono src/bin/Debug/net48/TranslationImportExport.exe
 else
-    MONO_IOMAP=all xvfb-run -a mono src/bin/Debug/net48/TranslationImportExport.exe
+    xvfb-run -a mono src/bin/Debug/net48/TranslationImportExport.exe
 fi

@@ -42,26 +42,37 @@ namespace SqlServerStandIn
             {
                 while (ReadMessage(out var type, out var payload))
                 {
-                    switch (type)
+                    try
                     {
-                        case 0x12:
-                            Send(Prelogin());
-                            break;
-                        case 0x10:
-                            Send(Login(payload));
-                            break;
-                        case 0x01:
-                            Send(Respond(executor, BatchText(payload), new Dictionary<string, object>(), false));
-                            break;
-                        case 0x03:
-                            var (sql, parameters) = ReadRpc(payload);
-                            Send(Respond(executor, sql, parameters, true));
-                            break;
-                        case 0x06:
-                            var attentionAck = new TokenWriter();
-                            attentionAck.Done(0xFD, 0x0020, 0);
-                            Send(attentionAck.ToArray());
-                            break;
+                        switch (type)
+                        {
+                            case 0x12:
+                                Send(Prelogin());
+                                break;
+                            case 0x10:
+                                Send(Login(payload));
+                                break;
+                            case 0x01:
+                                Send(Respond(executor, BatchText(payload), new Dictionary<string, object>(), false));
+                                break;
+                            case 0x03:
+                                var (sql, parameters) = ReadRpc(payload);
+                                Send(Respond(executor, sql, parameters, true));
+                                break;
+                            case 0x06:
+                                var attentionAck = new TokenWriter();
+                                attentionAck.Done(0xFD, 0x0020, 0);
+                                Send(attentionAck.ToArray());
+                                break;
+                        }
+                    }
+                    catch (Exception e) when (!(e is IOException))
+                    {
+                        // Any failure of a request goes back as a SQL error, so SqlClient throws SqlException.
+                        var error = new TokenWriter();
+                        error.Error(e.Message);
+                        error.Done(type == 0x03 ? (byte)0xFE : (byte)0xFD, 0x0002, 0);
+                        Send(error.ToArray());
                     }
                 }
             }
@@ -284,39 +295,30 @@ namespace SqlServerStandIn
         }
 
         /// <summary>
-        /// Runs the batch and writes its result sets and counts; a failure becomes an ERROR token.
+        /// Runs the batch and writes its result sets and counts.
         /// </summary>
         private static byte[] Respond(TSqlExecutor executor, string sql, Dictionary<string, object> parameters, bool isRpc)
         {
             var tokens = new TokenWriter();
-            var doneToken = (byte)(isRpc ? 0xFF : 0xFD);
-            try
+            foreach (var result in executor.Execute(sql, parameters))
             {
-                foreach (var result in executor.Execute(sql, parameters))
+                if (result.Columns != null)
                 {
-                    if (result.Columns != null)
-                    {
-                        tokens.Rows(result.Columns, result.Rows);
-                    }
-
-                    tokens.Done(doneToken, 0x0011, result.Count);
+                    tokens.Rows(result.Columns, result.Rows);
                 }
 
-                if (isRpc)
-                {
-                    tokens.ReturnStatus(0);
-                    tokens.Done(0xFE, 0, 0);
-                }
-                else
-                {
-                    tokens.Done(0xFD, 0, 0);
-                }
+                // SqlClient adds the count to the rows affected only when the command is not a SELECT.
+                tokens.Done(isRpc ? (byte)0xFF : (byte)0xFD, 0x0011, result.Count, result.Columns != null ? (ushort)0xC1 : (ushort)0xC5);
             }
-            catch (Exception e) when (e is SqliteException || e is TSqlException || e is System.Xml.XmlException || e is FormatException)
+
+            if (isRpc)
             {
-                tokens = new TokenWriter();
-                tokens.Error(e.Message);
-                tokens.Done(isRpc ? (byte)0xFE : (byte)0xFD, 0x0002, 0);
+                tokens.ReturnStatus(0);
+                tokens.Done(0xFE, 0, 0);
+            }
+            else
+            {
+                tokens.Done(0xFD, 0, 0);
             }
 
             return tokens.ToArray();
@@ -368,11 +370,11 @@ namespace SqlServerStandIn
             writer.Write(new byte[] { 0x0F, 0x00, 0x07, 0xD0 });
         }
 
-        public void Done(byte token, ushort status, long count)
+        public void Done(byte token, ushort status, long count, ushort command = 0)
         {
             writer.Write(token);
             writer.Write(status);
-            writer.Write((ushort)0xC1);
+            writer.Write(command);
             writer.Write(count);
         }
 
