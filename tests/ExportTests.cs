@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Aspose.Cells;
+using ELTADOR.BPS.TranslationImportExport.Properties;
 using Xunit;
 
 namespace ELTADOR.BPS.TranslationImportExport.Tests
@@ -38,8 +39,8 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         internal const string ApplicationData = @"
             insert into WFApplications values (7, N'Kadry', N'Aplikacja kadrowa', N'KDR');
             insert into AppStarts values (8, 7, N'Nowy wniosek', N'Opis startu');
-            insert into AppDashboards values (9, 7, N'Pulpit', N'Opis pulpitu', N'[{""controls"":[{""type"":1,""configuration"":{""alt"":""Logo"",""altTranslations"":[{""languageName"":""English (US)"",""value"":""Logo EN"",""languageId"":""2""}]}}]},{""controls"":[{""type"":3,""configuration"":{""checkedReport"":{""displayName"":""Raport urlopów"",""nameTranslations"":[]}}}]}]');
-            insert into AppReports values (11, 7, 3, N'Raport urlopów', N'Opis raportu', N'<XmlSweConfig><ColumnsAndHeaders><Items><FieldName>Kwota</FieldName><Prompt>Kwota</Prompt><Header>Polish%^%Kwota%+%English (US)%^%Amount</Header></Items><Items><FieldName>Data</FieldName><Prompt>Data</Prompt></Items></ColumnsAndHeaders></XmlSweConfig>');
+            insert into AppDashboards values (9, 7, N'Pulpit', N'Opis pulpitu', N'[{""controls"":[{""type"":1,""configuration"":{""alt"":""Logo"",""altTranslations"":[{""languageName"":""English (US)"",""value"":""Logo EN"",""languageId"":""2""}]}}]},{""controls"":[{""type"":3,""configuration"":{""checkedReport"":{""displayName"":""Raport urlopów"",""nameTranslations"":[]}}},{""type"":7,""configuration"":{""checkedField"":{""headerDisplay"":{""text"":""Nagłówek kafelka"",""textTranslations"":[]},""footerDisplay"":{""text"":""Stopka kafelka""}}}}]}]');
+            insert into AppReports values (11, 7, 3, N'Raport urlopów', N'Opis raportu', N'<XmlSweConfig><ColumnsAndHeaders><Items><FieldName>Kwota</FieldName><Prompt>Kwota</Prompt><Header>Polish%^%Kwota%+%English (US)%^%Amount</Header></Items><Items><FieldName>Data</FieldName><Prompt>Data</Prompt></Items><Items><FieldName>Opis</FieldName><Prompt>Opis</Prompt><Header>Polish%^%Opis</Header></Items></ColumnsAndHeaders></XmlSweConfig>');
             insert into AppReportViews values (12, 11, N'Wykres', null, N'{""ChartLevels"":[{""Id"":1,""View"":{""Title"":{""Original"":""Tytuł"",""Translations"":[{""LanguageName"":""English (US)"",""Value"":""Title""}]},""HorizontalAxisLabel"":{""Original"":""Oś X"",""Translations"":[]},""VerticalAxisLabel"":""plain""}}]}');
             insert into Translates (TRANS_OBJID, TRANS_ELEMID, TRANS_LANID, TRANS_Name) values (51, 7, 2, N'HR'), (63, 8, 2, N'New request')";
 
@@ -124,6 +125,40 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             Assert.NotNull(Sheets.Row(workbook, "BpsChartViewConfiguration", "Oś X"));
             Assert.Equal(new[] { "9", "Pulpit", "1", "Logo", "0", "Logo EN", "", "" }, Sheets.Row(workbook, "DashboardWidgets", "Logo"));
             Assert.Equal(new[] { "9", "Pulpit", "3", "Raport urlopów", "1", "", "", "" }, Sheets.Row(workbook, "DashboardWidgets", "3"));
+            Assert.Equal(new[] { "9", "Pulpit", "7", "Stopka kafelka", "2", "", "", "" }, Sheets.Row(workbook, "DashboardWidgets", "Stopka kafelka"));
+        }
+
+        [Fact]
+        public void ProcessExportOnAnOlderSchemaLeavesOutTheMissingTableAndColumns()
+        {
+            using var db = new StandIn();
+            db.Execute(ProcessData + "; drop table WFActionGroups; alter table WFMessageTemplates drop column WMT_SubjectCCTasks; alter table WFMessageTemplates drop column WMT_HeaderContentCCTasks");
+            var messages = new List<string>();
+            using var form = db.OpenWindow(messages);
+
+            messages.AddRange(StandIn.Messages(() => form.ExportProcess(db.File("process.xlsx"))));
+
+            Assert.Empty(messages);
+            var workbook = new Workbook(db.File("process.xlsx"));
+            Assert.NotNull(Sheets.Row(workbook, "Actions", "23", "Utwórz zadanie"));
+            Assert.Null(Sheets.Row(workbook, "Actions", "31"));
+            Assert.NotNull(Sheets.Row(workbook, "E-Mails", "37", "Nagłówek DW"));
+            Assert.Null(Sheets.Row(workbook, "E-Mails", "35"));
+            Assert.Null(Sheets.Row(workbook, "E-Mails", "39"));
+        }
+
+        [Fact]
+        public void ExportThatFailsShowsTheExportMessage()
+        {
+            using var db = new StandIn();
+            db.Execute(ProcessData + "; update WFConfigurations set WFCON_Config = N'<configuration><choose>' where WFCON_ID = 50");
+            var messages = new List<string>();
+            using var form = db.OpenWindow(messages);
+
+            messages.AddRange(StandIn.Messages(() => form.ExportProcess(db.File("process.xlsx"))));
+
+            Assert.Equal(new[] { Resources.ErrorDuringExport }, messages);
+            Assert.False(System.IO.File.Exists(db.File("process.xlsx")));
         }
     }
 }

@@ -121,6 +121,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             var workbook = Export(form, db, false);
             Sheets.Fill(workbook, "ReportColumns", 5, "Total", "Kwota");
             Sheets.Fill(workbook, "ReportColumns", 5, "Date", "Data");
+            Sheets.Fill(workbook, "ReportColumns", 5, "Description", "Opis");
 
             messages.AddRange(Import(form, db, workbook));
 
@@ -128,6 +129,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             var configuration = (string)db.Scalar("select ARP_Configuration from AppReports where ARP_ID = 11");
             Assert.Contains("<Header>Polish%^%Kwota%+%English (US)%^%Total</Header>", configuration);
             Assert.Contains("<FieldName>Data</FieldName><Prompt>Data</Prompt><Header>English (US)%^%Date</Header>", configuration);
+            Assert.Contains("<Header>Polish%^%Opis%+%English (US)%^%Description</Header>", configuration);
             Assert.NotNull(Sheets.Row(Export(form, db, false), "ReportColumns", "Data", "Date"));
         }
 
@@ -143,6 +145,8 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             Sheets.Fill(workbook, "BpsChartViewConfiguration", 4, "X axis", "Oś X");
             Sheets.Fill(workbook, "DashboardWidgets", 5, "Company logo", "Logo");
             Sheets.Fill(workbook, "DashboardWidgets", 5, "Leave report", "Raport urlopów");
+            Sheets.Fill(workbook, "DashboardWidgets", 5, "Tile header", "Nagłówek kafelka");
+            Sheets.Fill(workbook, "DashboardWidgets", 5, "Tile footer", "Stopka kafelka");
 
             messages.AddRange(Import(form, db, workbook));
 
@@ -152,6 +156,8 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             Assert.NotNull(Sheets.Row(again, "BpsChartViewConfiguration", "Oś X", "X axis"));
             Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Logo", "0", "Company logo"));
             Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Raport urlopów", "1", "Leave report"));
+            Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Nagłówek kafelka", "2", "Tile header"));
+            Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Stopka kafelka", "2", "Tile footer"));
         }
 
         [Fact]

@@ -25,10 +25,10 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         }
 
         [Theory]
-        [InlineData("2019_5", "1400")]
-        [InlineData("2020_7", "1400")]
-        [InlineData("main", "1390")]
-        public void VersionGateRefusesWhatBothChecksDoNotAccept(string branchNumber, string dbVersion)
+        [InlineData("2019_5", "1400", false)]
+        [InlineData("2021", "1380", false)]
+        [InlineData("2021", "1381", true)]
+        public void VersionGateRefusesWhatBothChecksDoNotAccept(string branchNumber, string dbVersion, bool supported)
         {
             using var db = new StandIn();
             db.Execute($"update GlobalParameters set PRM_Value = N'{branchNumber}' where PRM_Name = N'BranchNumber'; update GlobalParameters set PRM_Value = N'{dbVersion}' where PRM_Name = N'DBVersion'");
@@ -36,7 +36,6 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
 
             using var form = db.OpenWindow(messages);
 
-            var supported = branchNumber == "2020_7";
             Assert.Equal(supported ? new string[0] : new[] { Resources.UnableToUseToolInCurrentBPSVersion }, messages);
             Assert.Equal(supported, form.exportProcessButton.Enabled && form.exportApplicationButton.Enabled && form.importButton.Enabled);
         }
