@@ -70,17 +70,16 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_ActionTaskDescription(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            // There is no space before AND, so ProcID must end in a digit or in NULL for the SQL
-            // to parse; the Obj_Name text differs between the two branches.
+            // The Obj_Name text differs between the two branches.
             string partOne = "select '22' as ObjID,act_id as ElemID,wf_name+'/'+stp_name+'/'+act_name as Info, 'ActionTaskDescripiton'as Obj_Name," +
                 "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/TaskCreating/TaskDescription)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("22", "act_id", LanID, LanName) +
-                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 26";
+                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 26";
             sb.AppendLine(partOne);
             string partTwo = "select '22' as ObjID,act_id as ElemID,wf_name+'/'+act_name as Info,'ActionTaskDescription' as Obj_Name," +
               "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/TaskCreating/TaskDescription)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("22", "act_id", LanID, LanName) +
-                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 26";
+                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 26";
             sb.AppendLine("union all");
             sb.AppendLine(partTwo);
             return sb.ToString();
@@ -96,12 +95,12 @@ namespace ELTADOR.BPS.TranslationImportExport
             string partOne = "select '21' as ObjID,act_id as ElemID,wf_name+'/'+stp_name+'/'+act_name as Info, 'ActionTaskName'as Obj_Name," +
                 "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/TaskCreating/TaskName)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("21", "act_id", LanID, LanName) +
-                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 26";
+                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 26";
             sb.AppendLine(partOne);
             string partTwo = "select '21' as ObjID,act_id as ElemID,wf_name+'/'+act_name as Info,'ActionTaskName' as Obj_Name," +
               "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/TaskCreating/TaskName)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("21", "act_id", LanID, LanName) +
-                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 26";
+                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 26";
             sb.AppendLine("union all");
             sb.AppendLine(partTwo);
             return sb.ToString();
@@ -118,12 +117,12 @@ namespace ELTADOR.BPS.TranslationImportExport
             string partOne = "select '27' as ObjID,act_id as ElemID,wf_name+'/'+stp_name+'/'+act_name as Info, 'UpdateFieldErrorMessage'as Obj_Name," +
                 "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/UpdateFields/novaluemessage)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("27", "act_id", LanID, LanName) +
-                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 2";
+                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 2";
             sb.AppendLine(partOne);
             string partTwo = "select '27' as ObjID,act_id as ElemID,wf_name+'/'+act_name as Info,'UpdateFieldErrorMessage' as Obj_Name," +
               "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/UpdateFields/novaluemessage)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("27", "act_id", LanID, LanName) +
-                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 2";
+                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 2";
             sb.AppendLine("union all");
             sb.AppendLine(partTwo);
             return sb.ToString();
@@ -137,12 +136,12 @@ namespace ELTADOR.BPS.TranslationImportExport
             string partOne = "select '30' as ObjID,act_id as ElemID,wf_name+'/'+stp_name+'/'+act_name as Info, 'ChooseAcceptantErrorMessage'as Obj_Name," +
                 "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/ChooseAcceptor/novaluemessageexpression)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("30", "act_id", LanID, LanName) +
-                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 8";
+                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 8";
             sb.AppendLine(partOne);
             string partTwo = "select '30' as ObjID,act_id as ElemID,wf_name+'/'+act_name as Info,'ChooseAcceptantErrorMessage' as Obj_Name," +
               "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/ChooseAcceptor/novaluemessageexpression)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("30", "act_id", LanID, LanName) +
-                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 8";
+                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 8";
             sb.AppendLine("union all");
             sb.AppendLine(partTwo);
             return sb.ToString();
@@ -187,12 +186,12 @@ namespace ELTADOR.BPS.TranslationImportExport
             string partOne = "select '25' as ObjID,act_id as ElemID,wf_name+'/'+stp_name+'/'+act_name as Info, 'ValidationErrorMessage'as Obj_Name," +
                 "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/ExecuteValidationQuery/ValidationErrorMessage)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("25", "act_id", LanID, LanName) +
-                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 21";
+                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 21";
             sb.AppendLine(partOne);
             string partTwo = "select '25' as ObjID,act_id as ElemID,wf_name+'/'+act_name as Info,'ValidationErrorMessage' as Obj_Name," +
               "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/ExecuteValidationQuery/ValidationErrorMessage)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("25", "act_id", LanID, LanName) +
-                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 21";
+                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 21";
             sb.AppendLine("union all");
             sb.AppendLine(partTwo);
             return sb.ToString();
@@ -203,12 +202,12 @@ namespace ELTADOR.BPS.TranslationImportExport
             string partOne = "select '26' as ObjID,act_id as ElemID,wf_name+'/'+stp_name+'/'+act_name as Info, 'ActionValidationSuccedMessage'as Obj_Name," +
                 "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/ExecuteValidationQuery/ValidationSuccedMessage)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("26", "act_id", LanID, LanName) +
-                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 21";
+                    " from wfactions join wfsteps on (ACT_STPID=stp_id) join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 21";
             sb.AppendLine(partOne);
             string partTwo = "select '26' as ObjID,act_id as ElemID,wf_name+'/'+act_name as Info,'ActionValidationSuccedMessage' as Obj_Name," +
               "(cast(CAST(ACT_Configuration AS NTEXT) as xml)).value('(/configuration/ExecuteValidationQuery/ValidationSuccedMessage)[1]','varchar(5000)') as Value," +
                 ExportHelper.ColumnsForLanguage("26", "act_id", LanID, LanName) +
-                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + "AND ACT_ActionKindID = 21";
+                   " from wfactions join WorkFlows on (act_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=" + ProcID + " AND ACT_ActionKindID = 21";
             sb.AppendLine("union all");
             sb.AppendLine(partTwo);
             return sb.ToString();

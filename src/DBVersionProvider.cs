@@ -39,9 +39,9 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static bool IsSupportedBranchVersion(string branch)
         {
             // The underscores are stripped before parsing, so "8_31" becomes 831; any other
-            // non-digit makes Convert.ToInt32 throw.
+            // non-digit makes the branch unsupported.
             branch = branch.Replace("_", String.Empty);
-            if (Convert.ToInt32(branch) >= 831)
+            if (int.TryParse(branch, out var number) && number >= 831)
                 return true;
             else
                 return false;

@@ -32,9 +32,11 @@ namespace ELTADOR.BPS.TranslationImportExport
             }
             sb.AppendLine(Generate_TemplateEmailHeaderTitle(ProcID, LanID, LanName));
             sb.AppendLine("union all ");
-            // The header title CC branch is not checked, so WMT_HeaderTitleCCTasks must exist.
-            sb.AppendLine(Generate_TemplateEmailHeaderTitleCC(ProcID, LanID, LanName));
-            sb.AppendLine("union all ");
+            if (SqlHelper.CheckIfColumnExist(conn, "WFMessageTemplates", "WMT_HeaderTitleCCTasks"))
+            {
+                sb.AppendLine(Generate_TemplateEmailHeaderTitleCC(ProcID, LanID, LanName));
+                sb.AppendLine("union all ");
+            }
             sb.AppendLine(Generate_TemplateEmailSubtitle(ProcID, LanID, LanName));
             sb.AppendLine("union all ");
             if (SqlHelper.CheckIfColumnExist(conn, "WFMessageTemplates", "WMT_HeaderContentCCTasks"))

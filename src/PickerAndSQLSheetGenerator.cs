@@ -99,7 +99,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                         {
                             dr["Value"] = transalations.SelectSingleNode("fieldname").InnerText.ToString();
                             if (transalations.SelectSingleNode("fieldtranslation//language") != null &&
-                                transalations.SelectSingleNode("fieldtranslation//language") != null &&
+                                transalations.SelectSingleNode("fieldtranslation//translationValue") != null &&
                                 string.Equals(transalations.SelectSingleNode("fieldtranslation//language").InnerText.ToString().Trim(), lanName.Trim(), StringComparison.InvariantCulture))
                             {
                                 // When several translations match, the last one wins.
@@ -163,10 +163,9 @@ namespace ELTADOR.BPS.TranslationImportExport
                                                 if (string.Equals(fieldName, items.Key.ToString(), StringComparison.InvariantCulture))
                                                 {
                                                     dr[lanName] = field.SelectSingleNode("translationValue").InnerText.ToString();
-                                                    // The row is added each time a translation matches.
-                                                    // If a second match tries to add the same row again,
-                                                    // DataRowCollection throws.
-                                                    dt.Rows.Add(dr);
+                                                    // A copy of the row is added each time a translation
+                                                    // matches.
+                                                    dt.Rows.Add(dr.ItemArray);
                                                     isDataFound = true;
                                                 }
                                             }

@@ -16,7 +16,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             scriptSubAttributes.AppendLine(GenerateSubAttributeFieldValidationExpressionErrorMessage(ProcID, LanID, LanName));
             scriptSubAttributes.AppendLine(" ) tab order by elemid asc, Obj_Name desc");
 
-            var dt1 = ExportHelper.GetDataTableFromSQL(conn, scriptSubAttributes.ToString());
+            var dt1 = ExportHelper.GetDataTableFromSQL(conn, scriptSubAttributes.ToString(), new SqlParameter("@procId", ProcID));
 
             ws.Cells.ImportDataTable(dt1, true, "A1");
             ExportHelper.SetStyle(ws);
@@ -25,7 +25,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string GenerateSubAttributeFieldValidationExpressionErrorMessage(string procId, string lanId, string lanName)
         {
             var script = new StringBuilder();
-            string query = @"select '57' as ObjID,dcn_id as ElemID,WFCON_Prompt as Info,'ColumnName' as Obj_Name,DCN_ValidationExpressionErrorMessage as Value," + ExportHelper.ColumnsForLanguage("57", "dcn_id", lanId, lanName) + " from wfdetailconfigs join WFConfigurations on (dcn_wfconid=wfcon_id) join wfdefinitions on (wfcon_defid=def_id) where def_id=" + procId + @" 
+            string query = @"select '57' as ObjID,dcn_id as ElemID,WFCON_Prompt as Info,'FieldValidationExpressionErrorMessage' as Obj_Name,DCN_ValidationExpressionErrorMessage as Value," + ExportHelper.ColumnsForLanguage("57", "dcn_id", lanId, lanName) + @" from wfdetailconfigs join WFConfigurations on (dcn_wfconid=wfcon_id) join wfdefinitions on (wfcon_defid=def_id) where def_id=@procId 
                           ";
 
             script.AppendLine(query);
@@ -36,7 +36,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string GenerateSubAttributeColumnName(string procId, string lanId, string lanName)
         {
             var script = new StringBuilder();
-            string query = @"select '15' as ObjID,dcn_id as ElemID,WFCON_Prompt as Info,'ColumnName' as Obj_Name,dcn_prompt as Value," + ExportHelper.ColumnsForLanguage("15", "dcn_id", lanId, lanName) + " from wfdetailconfigs join WFConfigurations on (dcn_wfconid=wfcon_id) join wfdefinitions on (wfcon_defid=def_id) where def_id=" + procId + @" 
+            string query = @"select '15' as ObjID,dcn_id as ElemID,WFCON_Prompt as Info,'ColumnName' as Obj_Name,dcn_prompt as Value," + ExportHelper.ColumnsForLanguage("15", "dcn_id", lanId, lanName) + @" from wfdetailconfigs join WFConfigurations on (dcn_wfconid=wfcon_id) join wfdefinitions on (wfcon_defid=def_id) where def_id=@procId 
                           ";
 
             script.AppendLine(query);

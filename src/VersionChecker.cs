@@ -16,8 +16,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             if (branch.Equals("main", StringComparison.InvariantCultureIgnoreCase))
                 return false;
 
-            var version = int.Parse(branch);
-            return SupportedVersions.Contains(version);
+            return int.TryParse(branch, out var version) && SupportedVersions.Contains(version);
         }
     }
 }

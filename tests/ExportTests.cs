@@ -80,6 +80,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             Assert.NotNull(Sheets.Row(workbook, "Actions", "25", "Wniosek/Sprawdź", "Błąd walidacji"));
             Assert.NotNull(Sheets.Row(workbook, "Actions", "31", "Grupa akcji"));
             Assert.NotNull(Sheets.Row(workbook, "E-Mails", "35", "Temat DW"));
+            Assert.NotNull(Sheets.Row(workbook, "E-Mails", "37", "Nagłówek DW"));
             Assert.NotNull(Sheets.Row(workbook, "E-Mails", "40", "Treść"));
             Assert.NotNull(Sheets.Row(workbook, "PickerAndSQL", "xx", "Nazwisko", "Surname"));
             Assert.NotNull(Sheets.Row(workbook, "PickerAndSQL", "yy", "Kwota", "Amount"));
@@ -132,7 +133,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         public void ProcessExportOnAnOlderSchemaLeavesOutTheMissingTableAndColumns()
         {
             using var db = new StandIn();
-            db.Execute(ProcessData + "; drop table WFActionGroups; alter table WFMessageTemplates drop column WMT_SubjectCCTasks; alter table WFMessageTemplates drop column WMT_HeaderContentCCTasks");
+            db.Execute(ProcessData + "; drop table WFActionGroups; alter table WFMessageTemplates drop column WMT_SubjectCCTasks; alter table WFMessageTemplates drop column WMT_HeaderTitleCCTasks; alter table WFMessageTemplates drop column WMT_HeaderContentCCTasks");
             var messages = new List<string>();
             using var form = db.OpenWindow(messages);
 
@@ -142,9 +143,30 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             var workbook = new Workbook(db.File("process.xlsx"));
             Assert.NotNull(Sheets.Row(workbook, "Actions", "23", "Utwórz zadanie"));
             Assert.Null(Sheets.Row(workbook, "Actions", "31"));
-            Assert.NotNull(Sheets.Row(workbook, "E-Mails", "37", "Nagłówek DW"));
+            Assert.NotNull(Sheets.Row(workbook, "E-Mails", "36", "Nagłówek"));
             Assert.Null(Sheets.Row(workbook, "E-Mails", "35"));
+            Assert.Null(Sheets.Row(workbook, "E-Mails", "37"));
             Assert.Null(Sheets.Row(workbook, "E-Mails", "39"));
+        }
+
+        [Fact]
+        public void PickerColumnWithTwoMatchingTranslationsGetsARowForEach()
+        {
+            using var db = new StandIn();
+            const string second = "<translations><fieldname>{0}</fieldname><fieldtranslation><language>English (US)</language><translationValue>{1}</translationValue></fieldtranslation></translations></choose>";
+            db.Execute(ProcessData + "; update WFConfigurations set WFCON_Config = replace(WFCON_Config, '</choose>', '" + string.Format(second, 1, "Last name") + "') where WFCON_ID = 50"
+                + "; update WFDetailConfigs set DCN_Config = replace(DCN_Config, '</choose>', '" + string.Format(second, 0, "Item code") + "') where DCN_ID = 60");
+            var messages = new List<string>();
+            using var form = db.OpenWindow(messages);
+
+            messages.AddRange(StandIn.Messages(() => form.ExportProcess(db.File("process.xlsx"))));
+
+            Assert.Empty(messages);
+            var workbook = new Workbook(db.File("process.xlsx"));
+            Assert.NotNull(Sheets.Row(workbook, "PickerAndSQL", "xx", "Nazwisko", "Surname"));
+            Assert.NotNull(Sheets.Row(workbook, "PickerAndSQL", "xx", "Nazwisko", "Last name"));
+            Assert.NotNull(Sheets.Row(workbook, "SubelementPickerColumns", "60", "Kod", "Code"));
+            Assert.NotNull(Sheets.Row(workbook, "SubelementPickerColumns", "60", "Kod", "Item code"));
         }
 
         [Fact]

@@ -115,7 +115,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         public void ReportColumnHeadersGoIntoTheReportXml()
         {
             using var db = new StandIn();
-            db.Execute(ExportTests.ApplicationData);
+            db.Execute(ExportTests.ApplicationData + "; update AppReports set ARP_Configuration = replace(ARP_Configuration, 'English (US)%^%Amount', 'english (us)%^%Amount')");
             var messages = new List<string>();
             using var form = db.OpenWindow(messages);
             var workbook = Export(form, db, false);
@@ -137,11 +137,12 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         public void ChartTextsAndDashboardWidgetLabelsGoIntoTheirJson()
         {
             using var db = new StandIn();
-            db.Execute(ExportTests.ApplicationData);
+            db.Execute(ExportTests.ApplicationData + @"; insert into AppReportViews values (13, 11, N'Słupki', null, N'{""ChartLevels"":[{""Id"":1,""View"":{""Title"":{""Original"":""Słupki""}}}]}')");
             var messages = new List<string>();
             using var form = db.OpenWindow(messages);
             var workbook = Export(form, db, false);
             Sheets.Fill(workbook, "BpsChartViewConfiguration", 4, "Chart title", "Tytuł");
+            Sheets.Fill(workbook, "BpsChartViewConfiguration", 4, "Bars", "Słupki");
             Sheets.Fill(workbook, "BpsChartViewConfiguration", 4, "X axis", "Oś X");
             Sheets.Fill(workbook, "DashboardWidgets", 5, "Company logo", "Logo");
             Sheets.Fill(workbook, "DashboardWidgets", 5, "Leave report", "Raport urlopów");
@@ -154,6 +155,7 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
             var again = Export(form, db, false);
             Assert.NotNull(Sheets.Row(again, "BpsChartViewConfiguration", "Tytuł", "Chart title"));
             Assert.NotNull(Sheets.Row(again, "BpsChartViewConfiguration", "Oś X", "X axis"));
+            Assert.NotNull(Sheets.Row(again, "BpsChartViewConfiguration", "Słupki", "Bars"));
             Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Logo", "0", "Company logo"));
             Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Raport urlopów", "1", "Leave report"));
             Assert.NotNull(Sheets.Row(again, "DashboardWidgets", "Nagłówek kafelka", "2", "Tile header"));

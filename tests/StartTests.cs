@@ -28,6 +28,8 @@ namespace ELTADOR.BPS.TranslationImportExport.Tests
         [InlineData("2019_5", "1400", false)]
         [InlineData("2021", "1380", false)]
         [InlineData("2021", "1381", true)]
+        [InlineData("develop", "1381", false)]
+        [InlineData("feature_x", "1381", false)]
         public void VersionGateRefusesWhatBothChecksDoNotAccept(string branchNumber, string dbVersion, bool supported)
         {
             using var db = new StandIn();

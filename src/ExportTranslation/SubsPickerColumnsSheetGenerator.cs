@@ -77,8 +77,8 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                     {
                         foreach (var kv in letemp)
                         {
-                            // The same row object dr is added once per match; DataTable.Rows.Add
-                            // throws if a row is added a second time.
+                            // Each match adds its own copy of dr; dr itself is added only when
+                            // nothing matched.
                             var hasTranslation = false;
                             //poniewaz moze byc wiele transaltion dodaje wiele wierszy 
                             var dr = dt.NewRow();
@@ -110,7 +110,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                                                 if (string.Equals(fieldName, kv.Key.ToString(), System.StringComparison.InvariantCulture))
                                                 {
                                                     dr[lanName] = lang.SelectSingleNode("translationValue").InnerText;
-                                                    dt.Rows.Add(dr);
+                                                    dt.Rows.Add(dr.ItemArray);
                                                     hasTranslation = true;
                                                 }
                                             }

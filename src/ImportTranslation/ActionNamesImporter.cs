@@ -24,7 +24,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
                 updateCommand = $"UPDATE WFActions set ACT_Name= N'{actName.Replace(@"'", @"''")}' where ACT_ID = @id";
             }
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", act_id);
             updateCommandSql.ExecuteNonQuery();
         }

@@ -55,13 +55,17 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
         private static void FindAndTransformTranslationValue(string lanName, string value, string translatedValue, JToken jsonToken)
         {
-            if (jsonToken.HasValues)
+            if (jsonToken != null && jsonToken.HasValues)
             {
                 var translationsToken = jsonToken.SelectTokens("Translations");
                 var original = ((JValue)jsonToken.SelectToken("Original")).Value;
                 if (original != null && !string.Equals(original.ToString(), value,System.StringComparison.InvariantCultureIgnoreCase))
                 {
                     return;
+                }
+                if (jsonToken["Translations"] == null)
+                {
+                    jsonToken["Translations"] = new JArray();
                 }
                 if (translationsToken != null)
                 {

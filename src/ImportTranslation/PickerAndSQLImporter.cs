@@ -389,7 +389,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         {
             string sql = "UPDATE WFConfigurations set WFCON_Config= @config where WFCON_ID = @id";
             
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // Size -1 sends the parameter as a max-length string, so long configurations are not
             // truncated; VarChar on non-Unicode databases keeps the column's code page conversion
             // on the server side.

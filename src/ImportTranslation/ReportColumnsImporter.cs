@@ -148,7 +148,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                                         // Replace swaps the whole "Language%^%OldValue" text
                                         // wherever it occurs, not only at this part's position, so
                                         // identical duplicate entries all change.
-                                        fieldNameInner.InnerText = fieldnameText.Replace(string.Format("{0}{1}{2}", languageName, "%^%", translation), string.Format("{0}{1}{2}", languageName, "%^%", translatedValue));
+                                        fieldNameInner.InnerText = fieldnameText.Replace(string.Format("{0}{1}{2}", language, "%^%", translation), string.Format("{0}{1}{2}", languageName, "%^%", translatedValue));
                                     }
                                 }
                             }
@@ -191,7 +191,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         {
             string sql = "UPDATE AppReports set ARP_Configuration= @config where ARP_ID = @id";
 
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // Size -1 sends a max-length string so large report configurations are not cut off.
             cmd.Parameters.Add("@config", isUnicode ? SqlDbType.NVarChar : SqlDbType.VarChar, -1).Value = resultXmlConfig;
             cmd.Parameters.AddWithValue("@id", elemID);
