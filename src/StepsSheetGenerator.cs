@@ -17,7 +17,7 @@ namespace ELTADOR.BPS.TranslationImportExport
 
             scriptSteps.AppendLine(@"  from wfsteps join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=@procId 
                             union all ");
-            scriptSteps.AppendLine(Generate_StepDocumentationDescription(ProcID, LanID, LanName));
+            scriptSteps.AppendLine(Generate_StepDocumentationDescription(LanID, LanName));
             scriptSteps.AppendLine(" union all select '6' as ObjID,stp_id as ElemID,wf_name+'/'+stp_name as Info,'StepDecription' as Obj_Name,stp_Description,");
             scriptSteps.AppendLine(ExportHelper.ColumnsForLanguage("6","stp_id",LanID, LanName));
             scriptSteps.AppendLine(@"  from wfsteps join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id)  where def_id=@procId 
@@ -28,7 +28,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             ExportHelper.SetStyle(ws);
         }
 
-        private static string Generate_StepDocumentationDescription(string ProcID, string LanID, string LanName)
+        private static string Generate_StepDocumentationDescription(string LanID, string LanName)
         {
             var script = new StringBuilder();
             string query = @"  select '19' as ObjID,stp_id as ElemID,wf_name+'/'+stp_name as Info,'StepDocumentationDescription' as Obj_Name, STP_DocumentationDescription as Value," + ExportHelper.ColumnsForLanguage("19", "stp_id", LanID, LanName) + @"  from wfsteps join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id) where def_id=@procId 

@@ -11,9 +11,9 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             var scriptSubAttributes = new StringBuilder();
             scriptSubAttributes.AppendLine("select * from (");
-            scriptSubAttributes.AppendLine(GenerateSubAttributeColumnName(ProcID, LanID, LanName));
+            scriptSubAttributes.AppendLine(GenerateSubAttributeColumnName(LanID, LanName));
             scriptSubAttributes.AppendLine(" union all");
-            scriptSubAttributes.AppendLine(GenerateSubAttributeFieldValidationExpressionErrorMessage(ProcID, LanID, LanName));
+            scriptSubAttributes.AppendLine(GenerateSubAttributeFieldValidationExpressionErrorMessage(LanID, LanName));
             scriptSubAttributes.AppendLine(" ) tab order by elemid asc, Obj_Name desc");
 
             var dt1 = ExportHelper.GetDataTableFromSQL(conn, scriptSubAttributes.ToString(), new SqlParameter("@procId", ProcID));
@@ -22,7 +22,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             ExportHelper.SetStyle(ws);
         }
 
-        private static string GenerateSubAttributeFieldValidationExpressionErrorMessage(string procId, string lanId, string lanName)
+        private static string GenerateSubAttributeFieldValidationExpressionErrorMessage(string lanId, string lanName)
         {
             var script = new StringBuilder();
             string query = @"select '57' as ObjID,dcn_id as ElemID,WFCON_Prompt as Info,'FieldValidationExpressionErrorMessage' as Obj_Name,DCN_ValidationExpressionErrorMessage as Value," + ExportHelper.ColumnsForLanguage("57", "dcn_id", lanId, lanName) + @" from wfdetailconfigs join WFConfigurations on (dcn_wfconid=wfcon_id) join wfdefinitions on (wfcon_defid=def_id) where def_id=@procId 
@@ -33,7 +33,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             return script.ToString();
         }
 
-        private static string GenerateSubAttributeColumnName(string procId, string lanId, string lanName)
+        private static string GenerateSubAttributeColumnName(string lanId, string lanName)
         {
             var script = new StringBuilder();
             string query = @"select '15' as ObjID,dcn_id as ElemID,WFCON_Prompt as Info,'ColumnName' as Obj_Name,dcn_prompt as Value," + ExportHelper.ColumnsForLanguage("15", "dcn_id", lanId, lanName) + @" from wfdetailconfigs join WFConfigurations on (dcn_wfconid=wfcon_id) join wfdefinitions on (wfcon_defid=def_id) where def_id=@procId 
