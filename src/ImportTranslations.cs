@@ -53,7 +53,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                         {
                             script = "if not exists (select 1 from Translates where TRANS_OBJID=@objId and TRANS_ELEMID=@elmId and TRANS_LANID=@lanId) insert into Translates (TRANS_OBJID,TRANS_ELEMID,TRANS_LANID,TRANS_Name) values (@objId,@elmId,@lanId,@trValue)  UPDATE trans set TRANS_Name=@trValue, TRANS_TSUpdate=getdate() from Translates trans where TRANS_OBJID=@objId and TRANS_ELEMID=@elmId and TRANS_LANID=@lanId";
                         }
-                        var cmd = new SqlCommand(script, conn);
+                        using var cmd = new SqlCommand(script, conn);
                         cmd.Parameters.AddWithValue("@objId", objId);
                         cmd.Parameters.AddWithValue("@elmId", elmId);
                         cmd.Parameters.AddWithValue("@lanId", lanId);

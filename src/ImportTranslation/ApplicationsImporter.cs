@@ -23,7 +23,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
                 updateCommand = $"UPDATE WFApplications set APP_Name= N'{promptName.Replace(@"'", @"''")}' where APP_ID = @id";
             }
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", appId);
             updateCommandSql.ExecuteNonQuery();
         }

@@ -115,7 +115,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                 updateCommand = $"UPDATE AppReportViews set ARV_Sorting= N'{configuration.Replace(@"'", @"''")}' where ARV_ID = @id";
             }
 
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", elemId);
             updateCommandSql.ExecuteNonQuery();
         }

@@ -133,7 +133,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                     $"UPDATE AppDashboards set ADS_Configuration= N'{configuration.Replace(@"'", @"''")}' where ADS_ID = @id";
             }
 
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", elemId);
             updateCommandSql.ExecuteNonQuery();
         }

@@ -24,7 +24,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
                 updateCommand = $"UPDATE AppDashboards set ADS_Name= N'{promptName.Replace(@"'", @"''")}' where  ADS_ID = @id";
             }
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", dashboardId);
             updateCommandSql.ExecuteNonQuery();
         }

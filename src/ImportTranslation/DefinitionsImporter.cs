@@ -23,7 +23,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
                 updateCommand = $"UPDATE WFDefinitions set DEF_Name= N'{promptName.Replace(@"'", @"''")}' where DEF_ID = @id";
             }
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", def_id);
             updateCommandSql.ExecuteNonQuery();
         }

@@ -23,7 +23,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
                 updateCommand = $"UPDATE WFConfigurations set WFCON_Prompt= N'{promptName.Replace(@"'", @"''")}' where WFCON_ID = @id";
             }
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", elemID);
             updateCommandSql.ExecuteNonQuery();
         }

@@ -24,7 +24,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
                 updateCommand = $"UPDATE WFAvaiblePaths set PATH_Name= N'{path_name.Replace(@"'", @"''")}' where PATH_ID = @id";
             }
-            var updateCommandSql = new SqlCommand(updateCommand, conn);
+            using var updateCommandSql = new SqlCommand(updateCommand, conn);
             updateCommandSql.Parameters.AddWithValue("@id", path_id);
             updateCommandSql.ExecuteNonQuery();
         }

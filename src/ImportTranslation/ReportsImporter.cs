@@ -56,7 +56,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             // for whichever language the sheet holds.
             string sql = "UPDATE AppReports set ARP_Name= @name where ARP_ID = @id";
             
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // NVarChar is used only for Unicode databases; otherwise characters outside the server
             // code page may be lost on conversion.
             cmd.Parameters.Add("@name", isUnicode ? SqlDbType.NVarChar : SqlDbType.VarChar, -1).Value = promptName;

@@ -57,7 +57,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             // storage is kept for it.
             string sql = "UPDATE AppStarts set AST_Name= @name where  AST_ID = @id";
             
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // Size -1 sends a max-length string; VarChar for non-Unicode databases follows the
             // column's own type.
             cmd.Parameters.Add("@name", isUnicode ? SqlDbType.NVarChar : SqlDbType.VarChar, -1).Value = promptName;

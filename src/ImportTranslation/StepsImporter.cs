@@ -82,7 +82,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                 sql = "  update WFSteps SET STP_Name  = @name where STP_ID = @id ";
             }
 
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             cmd.Parameters.Add("@name", textType, -1).Value = step_name;
             // The description parameter is added even when the shorter statement does not
             // reference it; SQL Server ignores unused parameters.

@@ -53,7 +53,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             // The prompt is overwritten directly with the sheet value for the one language in the
             // sheet.
             string sql = "UPDATE WFDetailConfigs set DCN_Prompt= @name where DCN_ID = @id";
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // Size -1 sends a max-length string so prompts are not truncated.
             cmd.Parameters.Add("@name", isUnicode ? SqlDbType.NVarChar : SqlDbType.VarChar, -1).Value = promptName;
             cmd.Parameters.AddWithValue("@id", dcn_id);

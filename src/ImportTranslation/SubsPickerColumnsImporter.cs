@@ -241,7 +241,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         {
             string sql = "UPDATE WFDetailConfigs set DCN_Config= @config where DCN_id = @id";
 
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // Size -1 keeps long configurations from being truncated.
             cmd.Parameters.Add("@config", isUnicode ? SqlDbType.NVarChar : SqlDbType.VarChar, -1).Value = resultXmlConfig;
             cmd.Parameters.AddWithValue("@id", elemID);

@@ -57,7 +57,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             // The name is overwritten directly with the sheet value for the sheet's language.
             string sql = " update WorkFlows SET WF_Name = @name where WF_ID = @id ";
 
-            SqlCommand cmd = new SqlCommand(sql, conn);
+            using SqlCommand cmd = new SqlCommand(sql, conn);
             // This parameter is always NVarChar, regardless of isUnicode, unlike the other
             // importers.
             cmd.Parameters.Add("@name", SqlDbType.NVarChar, -1).Value = wf_name;
