@@ -111,7 +111,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             // Only the Applications and ApplicationsPromptName sheets are renamed here; every
             // other sheet keeps whatever name it already has unless its generator sets one, so a
             // caller relying on sheet names must not assume this method sets them.
-            ws.Name = "Applications";
+            ws.Name = Constants.Applications;
             ExportTranslation.ApplicationSheetGenerator.Generate_ApplicationSheet(ws, conn, appId, lanId, lanName);
         }
         internal static void Generate_AppStartsSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
@@ -154,7 +154,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             // Sheet names must be unique within a workbook, so this name has to stay distinct from
             // "Applications" set by the application sheet method.
-            ws.Name = "ApplicationsPromptName";
+            ws.Name = Constants.ApplicationName;
             ExportTranslation.ApplicationPromptNameSheetGenerator.Generate(ws, conn, appId, lanId, lanName);
         }
         internal static void Generate_ReportNameSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)

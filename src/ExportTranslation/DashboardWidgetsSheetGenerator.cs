@@ -66,7 +66,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                             // type still advances Order.
                             switch (typeValue)
                             {
-                                case "1":
+                                case Constants.ImageTypeNumber:
                                     {
                                         var translationsAlt = config.SelectToken("altTranslations");
                                         if (config.SelectToken("alt") != null)
@@ -78,7 +78,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
 
                                         break;
                                     }
-                                case "7":
+                                case Constants.ReportTileTypeNumber:
                                     {
                                         var header = config.SelectToken("checkedField");
                                         if (header != null)
@@ -99,8 +99,8 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
 
                                         break;
                                     }
-                                case "3":
-                                case "9":
+                                case Constants.ReportTypeNumber:
+                                case Constants.VacationChartTypeNumber:
                                     {
                                         var report = config.SelectToken("checkedReport");
                                         if (report != null)

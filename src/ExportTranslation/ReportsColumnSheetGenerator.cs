@@ -40,12 +40,12 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                 string type = reportsColumnConfiguration.Rows[i]["Type"].ToString();
 
                 // Reports of type 17 and reports without a configuration add no rows.
-                if (!string.IsNullOrEmpty(reportConfiguration) && !type.Equals("17"))
+                if (!string.IsNullOrEmpty(reportConfiguration) && !type.Equals(Constants.VacationChartDicWebPartTypesTypeNumber))
                 {
                     XmlDocument xmldoc = new XmlDocument();
                     xmldoc.LoadXml(reportConfiguration);
 
-                    var xmlNodeList = xmldoc.SelectNodes("/XmlSweConfig/ColumnsAndHeaders/Items");
+                    var xmlNodeList = xmldoc.SelectNodes(Constants.ColumnAndHeadersItems);
                     if (xmlNodeList != null)
                     {
                         for (int j = 0; j < xmlNodeList.Count; j++)
@@ -77,12 +77,12 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                                 // The Header text holds language/value pairs: pairs are separated
                                 // by %+% and each pair is split by %^%. Example:
                                 // "en%^%Name%+%de%^%Name2" gives two pairs.
-                                string[] translations = headerOdValue.Split(new string[] { "%+%" }, System.StringSplitOptions.None);
+                                string[] translations = headerOdValue.Split(new string[] { Constants.ConfigsSeparator }, System.StringSplitOptions.None);
                                 bool translateFound = false;
 
                                 for (int z = 0; z < translations.Length; z++)
                                 {
-                                    string[] translationValue = translations[z].Split(new string[] { "%^%" }, System.StringSplitOptions.None);
+                                    string[] translationValue = translations[z].Split(new string[] { Constants.LanguagePromptSeparator }, System.StringSplitOptions.None);
                                     // Entries that do not split into exactly two parts are
                                     // ignored, including text with no markers at all.
                                     if (translationValue.Length == 2)

@@ -46,7 +46,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                             var configuration = control.SelectToken("configuration");
                             switch (controlTypeId)
                             {
-                                case "1":
+                                case Constants.ImageTypeNumber:
                                     if (configuration.SelectToken("alt") != null &&
                                         ((JValue) configuration.SelectToken("alt")).Value.ToString() == value)
                                     {
@@ -55,7 +55,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                                     }
 
                                     break;
-                                case "7":
+                                case Constants.ReportTileTypeNumber:
                                 {
                                     var checkedField = configuration.SelectToken("checkedField");
                                     if (checkedField==null)
@@ -74,8 +74,8 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                                     }
                                 }
                                     break;
-                                case "3":
-                                case "9":
+                                case Constants.ReportTypeNumber:
+                                case Constants.VacationChartTypeNumber:
                                     var checkedReport = configuration.SelectToken("checkedReport");
                                     if (checkedReport!=null && ((JValue)checkedReport.SelectToken("displayName")).Value.ToString()==value)
                                     {

@@ -41,7 +41,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             XmlDocument xmlConfig = GetXmlConfiguration(repID, conn);
             // Only Items under ColumnsAndHeaders are searched; headers stored elsewhere in the
             // report XML are left unchanged.
-            XmlNodeList headerNodes = xmlConfig.SelectNodes("/XmlSweConfig/ColumnsAndHeaders/Items");
+            XmlNodeList headerNodes = xmlConfig.SelectNodes(Constants.ColumnAndHeadersItems);
             string xmlConfigurations = TransformXml(xmlConfig, columnsDisplayValue, translatedValue, languageName, headerNodes).InnerXml;
             UpdateConfiguration(xmlConfigurations, repID, conn, isUnicode);
         }
@@ -100,7 +100,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         {
             foreach (XmlNode headerNode in nodes)
             {
-                XmlNode fieldNameInner = headerNode.SelectSingleNode("Header");
+                XmlNode headerTextNode = headerNode.SelectSingleNode("Header");
                 XmlNode fieldNameNode = headerNode.SelectSingleNode("FieldName");
 
                 if (fieldNameNode != null)
@@ -109,33 +109,31 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                     // with an exact ordinal comparison.
                     if (string.Equals(columnDisplayValue, fieldNameNode.InnerText))
                     {
-                        string fieldnameText = string.Empty;
-                        if (fieldNameInner != null)
+                        string headerText = string.Empty;
+                        if (headerTextNode != null)
                         {
-                            fieldnameText = fieldNameInner.InnerText;
+                            headerText = headerTextNode.InnerText;
                         }
 
-                        if (fieldNameInner == null)
+                        if (headerTextNode == null)
                         {
                             XmlNode newHeader = xmlDoc.CreateNode(XmlNodeType.Element, "Header", null);
 
-                            {
-                                // Header text format is "Language%^%Translation", with entries for
-                                // several languages joined by "%+%". Example:
-                                // "Polish%^%Nazwa%+%English (US)%^%Name".
-                                newHeader.InnerText = string.Format("{0}{1}{2}", languageName, "%^%", translatedValue);
-                            }
+                            // Header text format is "Language%^%Translation", with entries for
+                            // several languages joined by "%+%". Example:
+                            // "Polish%^%Nazwa%+%English (US)%^%Name".
+                            newHeader.InnerText = string.Format("{0}{1}{2}", languageName, Constants.LanguagePromptSeparator, translatedValue);
                             headerNode.AppendChild(newHeader);
                         }
-                        else if (!string.IsNullOrEmpty(fieldnameText))
+                        else if (!string.IsNullOrEmpty(headerText))
                         {
                             // Parts without exactly one "%^%" separator are skipped, so malformed
                             // entries are kept but never updated.
-                            string[] nameParts = fieldnameText.Split(new string[] { "%+%" }, StringSplitOptions.None);
+                            string[] nameParts = headerText.Split(new string[] { Constants.ConfigsSeparator }, StringSplitOptions.None);
                             bool isCurrentLanguageTranslateExist = false;
                             foreach (string part in nameParts)
                             {
-                                string[] langTranslPair = part.Split(new string[] { "%^%" }, StringSplitOptions.None);
+                                string[] langTranslPair = part.Split(new string[] { Constants.LanguagePromptSeparator }, StringSplitOptions.None);
                                 if (langTranslPair.Length == 2)
                                 {
                                     string language = langTranslPair[0];
@@ -148,7 +146,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                                         // Replace swaps the whole "Language%^%OldValue" text
                                         // wherever it occurs, not only at this part's position, so
                                         // identical duplicate entries all change.
-                                        fieldNameInner.InnerText = fieldnameText.Replace(string.Format("{0}{1}{2}", language, "%^%", translation), string.Format("{0}{1}{2}", languageName, "%^%", translatedValue));
+                                        headerTextNode.InnerText = headerText.Replace(string.Format("{0}{1}{2}", language, Constants.LanguagePromptSeparator, translation), string.Format("{0}{1}{2}", languageName, Constants.LanguagePromptSeparator, translatedValue));
                                     }
                                 }
                             }
@@ -157,13 +155,13 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                             {
                                 // A language with no entry yet is appended at the end, after a
                                 // "%+%" separator.
-                                fieldNameInner.InnerText = string.Format("{0}{1}{2}{3}{4}", fieldnameText, "%+%", languageName, "%^%", translatedValue);
+                                headerTextNode.InnerText = string.Format("{0}{1}{2}{3}{4}", headerText, Constants.ConfigsSeparator, languageName, Constants.LanguagePromptSeparator, translatedValue);
                             }
                         }
                         else
                         {
                             // An existing but empty Header gets a single entry with no separator.
-                            fieldNameInner.InnerText = string.Format("{0}{1}{2}", languageName, "%^%", translatedValue);
+                            headerTextNode.InnerText = string.Format("{0}{1}{2}", languageName, Constants.LanguagePromptSeparator, translatedValue);
                         }
                     }
                 }
