@@ -46,13 +46,13 @@ namespace ELTADOR.BPS.TranslationImportExport
             // sheet.
             AttributesSheetGenerator.Generate_Attributes(ws, conn, ProcID, LanID, LanName);
         }
-        internal static void Generate_BPSViewConfigurationSheet(Worksheet ws, SqlConnection conn, string ProcID, string LanID, string LanName)
+        internal static void Generate_BPSViewConfigurationSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
-            ExportTranslation.BpsViewConfigurationSheetGenerator.Generate(ws, conn, ProcID, LanID, LanName);
+            ExportTranslation.BpsViewConfigurationSheetGenerator.Generate(ws, conn, appId, lanId, lanName);
         }
-        internal static void GenerateDashboardWidgetsSheet(Worksheet ws, SqlConnection conn, string ProcID, string LanID, string LanName)
+        internal static void GenerateDashboardWidgetsSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
-            ExportTranslation.DashboardWidgetsSheetGenerator.Generate(ws, conn, ProcID, LanID, LanName);
+            ExportTranslation.DashboardWidgetsSheetGenerator.Generate(ws, conn, appId, lanId, lanName);
         }
         internal static void Generate_SubAttributes(Worksheet ws, SqlConnection conn, string ProcID, string LanID, string LanName)
         {
@@ -116,10 +116,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         }
         internal static void Generate_AppStartsSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
-            // The generator method is named Generate_ApplicationSheet, but it belongs to
-            // AppStartsSheetGenerator, so this fills the starts sheet rather than the applications
-            // sheet.
-            ExportTranslation.AppStartsSheetGenerator.Generate_ApplicationSheet(ws, conn, appId, lanId, lanName);
+            ExportTranslation.AppStartsSheetGenerator.Generate_AppStartsSheet(ws, conn, appId, lanId, lanName);
         }
         internal static void Generate_DashboardsSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
@@ -131,9 +128,7 @@ namespace ELTADOR.BPS.TranslationImportExport
         }
         internal static void Generate_ReportsColumnSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
-            // ReportsColumnSheetGenerator also exposes a method called Generate_ReportsSheet; the
-            // class, not the method name, decides that report columns are written.
-            ExportTranslation.ReportsColumnSheetGenerator.Generate_ReportsSheet(ws, conn, appId, lanId, lanName);
+            ExportTranslation.ReportsColumnSheetGenerator.Generate_ReportsColumnSheet(ws, conn, appId, lanId, lanName);
         }
         #endregion
         #region PickerAndSQLGridColumns

@@ -187,7 +187,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value) &&
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 1].Value))
                     {
-                        DefinitionsImporter.TransformAndUpdateFormFieldPrompName(ws, conn, row, isUnicode);
+                        DefinitionsImporter.TransformAndUpdateDefinitionsPrompName(ws, conn, row, isUnicode);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value));
@@ -221,7 +221,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value) &&
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 1].Value))
                     {
-                        StartsImporter.TransformAndUpdateApplicationPrompName(ws, conn, row, isUnicode);
+                        StartsImporter.TransformAndUpdateStartsPrompName(ws, conn, row, isUnicode);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value));

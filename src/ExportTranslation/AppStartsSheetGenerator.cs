@@ -12,7 +12,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
         private const int AppStartsDicTranslationsObjectsId = 63;
         private const int AppStartsDescriptionDicTranslationsObjectsId = 64;
 
-        internal static void Generate_ApplicationSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
+        internal static void Generate_AppStartsSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
 
             // Both halves of the union must yield the same columns in the same order, because

@@ -11,7 +11,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
     internal class ReportsColumnSheetGenerator
     {
 
-        internal static void Generate_ReportsSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
+        internal static void Generate_ReportsColumnSheet(Worksheet ws, SqlConnection conn, string appId, string lanId, string lanName)
         {
             var reportsColumnDataTable = new DataTable();
             reportsColumnDataTable.Columns.Add("ElemID");

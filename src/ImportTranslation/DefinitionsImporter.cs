@@ -7,7 +7,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 {
     internal static class DefinitionsImporter
     {
-        public static void TransformAndUpdateFormFieldPrompName(Worksheet ws, SqlConnection conn, int i, bool isUnicode)
+        public static void TransformAndUpdateDefinitionsPrompName(Worksheet ws, SqlConnection conn, int i, bool isUnicode)
         {
             var def_id = ws.Cells[i, 0].Value.ToString();
             var promptNameTranslation = ws.Cells[i, 1].Value.ToString();

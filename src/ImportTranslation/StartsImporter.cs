@@ -25,7 +25,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         /// <param name="isUnicode">
         /// Determine if database is unicode.
         /// </param>
-        public static void TransformAndUpdateApplicationPrompName(Worksheet ws, SqlConnection conn, int i, bool isUnicode)
+        public static void TransformAndUpdateStartsPrompName(Worksheet ws, SqlConnection conn, int i, bool isUnicode)
         {
             // Column 0 holds the start ID and column 1 the translated prompt; an empty cell throws
             // on ToString.
