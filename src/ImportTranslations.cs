@@ -28,7 +28,6 @@ namespace ELTADOR.BPS.TranslationImportExport
                     return;
                 }
 
-                var lanId = selectedLanguageId;
                 var row = 1;
                 do
                 {
@@ -56,7 +55,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                         using var cmd = new SqlCommand(script, conn);
                         cmd.Parameters.AddWithValue("@objId", objId);
                         cmd.Parameters.AddWithValue("@elmId", elmId);
-                        cmd.Parameters.AddWithValue("@lanId", lanId);
+                        cmd.Parameters.AddWithValue("@lanId", selectedLanguageId);
                         cmd.Parameters.Add("@trValue", isUniCode ? SqlDbType.NVarChar : SqlDbType.VarChar).Value = trValue;
                         cmd.ExecuteNonQuery();
                     }

@@ -40,7 +40,7 @@ namespace ELTADOR.BPS.TranslationImportExport
             {
                 // Each Value is a configuration XML document. An empty value skips the row, while
                 // malformed XML throws and stops the export.
-                string configValues = dtResult.Rows[i]["Value"].ToString() ?? "";
+                string configValues = dtResult.Rows[i]["Value"].ToString();
                 if (!string.IsNullOrEmpty(configValues))
                 {
                     XmlDocument xmlDoc = new XmlDocument();
@@ -95,12 +95,12 @@ namespace ELTADOR.BPS.TranslationImportExport
                     foreach (XmlNode transalations in node.SelectNodes("translations"))
                     {
                         if (transalations.SelectSingleNode("fieldname") != null &&
-                            string.Equals(transalations.SelectSingleNode("fieldname").InnerText.ToString(), dr["Value"].ToString(), StringComparison.InvariantCulture))
+                            string.Equals(transalations.SelectSingleNode("fieldname").InnerText, dr["Value"].ToString(), StringComparison.InvariantCulture))
                         {
-                            dr["Value"] = transalations.SelectSingleNode("fieldname").InnerText.ToString();
+                            dr["Value"] = transalations.SelectSingleNode("fieldname").InnerText;
                             if (transalations.SelectSingleNode("fieldtranslation//language") != null &&
                                 transalations.SelectSingleNode("fieldtranslation//translationValue") != null &&
-                                string.Equals(transalations.SelectSingleNode("fieldtranslation//language").InnerText.ToString().Trim(), lanName.Trim(), StringComparison.InvariantCulture))
+                                string.Equals(transalations.SelectSingleNode("fieldtranslation//language").InnerText.Trim(), lanName.Trim(), StringComparison.InvariantCulture))
                             {
                                 // When several translations match, the last one wins.
                                 dr[lanName] = transalations.SelectSingleNode("fieldtranslation//translationValue").InnerText;
@@ -157,12 +157,12 @@ namespace ELTADOR.BPS.TranslationImportExport
                                     {
                                         foreach (XmlNode field in fieldTrans)
                                         {
-                                            if (string.Equals(field.SelectSingleNode("language").InnerText.ToString().Trim(), lanName.Trim(), StringComparison.InvariantCulture))
+                                            if (string.Equals(field.SelectSingleNode("language").InnerText.Trim(), lanName.Trim(), StringComparison.InvariantCulture))
                                             {
                                                 string fieldName = transalations.SelectSingleNode("fieldname").InnerText;
                                                 if (string.Equals(fieldName, items.Key.ToString(), StringComparison.InvariantCulture))
                                                 {
-                                                    dr[lanName] = field.SelectSingleNode("translationValue").InnerText.ToString();
+                                                    dr[lanName] = field.SelectSingleNode("translationValue").InnerText;
                                                     // A copy of the row is added each time a translation
                                                     // matches.
                                                     dt.Rows.Add(dr.ItemArray);

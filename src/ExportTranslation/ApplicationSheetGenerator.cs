@@ -54,11 +54,11 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                 string.Format(
                     " select '{0}' as ObjID, app_id as ElemID, APP_NAME as Info, 'ApplicationName' as ObjName, APP_NAME as Value, \r\n                            {1} from WFApplications where APP_ID=@appId\r\n                            union all  \r\n                                    select '{2}' as ObjID,app_id as ElemID,APP_NAME as Info,'ApplicationDescription' as Obj_Name,APP_Description as Value,\r\n                            {3}  from WFApplications  where app_id=@appId\r\n                            union all\r\n                            select '{4}' as ObjID,app_id as ElemID,APP_NAME as Info,'ApplicationAbbreviation' as Obj_Name,APP_Abbreviation as Value,\r\n                            {5}  from WFApplications  where app_id=@appId",
                     ApplicationNameDicTranslationsObjectsId,
-                    ExportHelper.ColumnsForLanguage(string.Format("{0}", ApplicationNameDicTranslationsObjectsId), "app_id", lanId, lanName),
+                    ExportHelper.ColumnsForLanguage(ApplicationNameDicTranslationsObjectsId.ToString(), "app_id", lanId, lanName),
                     ApplicationDescriptionDicTranslationsObjectsId,
-                    ExportHelper.ColumnsForLanguage(string.Format("{0}", ApplicationDescriptionDicTranslationsObjectsId), "app_id", lanId, lanName),
+                    ExportHelper.ColumnsForLanguage(ApplicationDescriptionDicTranslationsObjectsId.ToString(), "app_id", lanId, lanName),
                     ApplicationAbbreviationDicTranslationsObjectsId,
-                    ExportHelper.ColumnsForLanguage(string.Format("{0}", ApplicationAbbreviationDicTranslationsObjectsId), "app_id", lanId, lanName));
+                    ExportHelper.ColumnsForLanguage(ApplicationAbbreviationDicTranslationsObjectsId.ToString(), "app_id", lanId, lanName));
             
             DataTable dt = GetDataTable(conn, sql, "@appId", appId);
             

@@ -144,15 +144,13 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                     if (string.Equals(languageNameValue.ToString(),
                             lanName, System.StringComparison.InvariantCultureIgnoreCase))
                     {
-                        var labelTranslatedProperty = valueValue;
-
                         var row = dt.NewRow();
                         row["ElemID"] = configurationDataTable.Rows[i]["ElemID"];
                         row["Info"] = configurationDataTable.Rows[i]["Info"];
                         row["TypeId"] = type;
                         row["OriginalName"] = labelTranslated;
                         row["Order"] = Order;
-                        row[lanName] = labelTranslatedProperty;
+                        row[lanName] = valueValue;
                         dt.Rows.Add(row);
 
                         return;

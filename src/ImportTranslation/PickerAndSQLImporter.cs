@@ -276,12 +276,9 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                 adapter.Fill(dt);
             }
 
-            // The clone is never used; dtClone is discarded after this.
-            DataTable dtClone = dt.Clone();
-            dtClone.Clear();
             // Throws when no configuration row has this ID, and LoadXml throws when the stored
             // text is empty or not well-formed XML.
-            string xml = dt.Rows[0][0].ToString() ?? "";
+            string xml = dt.Rows[0][0].ToString();
             XmlDocument xmlDoc = new XmlDocument();
             xmlDoc.LoadXml(xml);
 

@@ -36,8 +36,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             // translation in column 4.
             string elemID = ws.Cells[i, 1].Value.ToString(); 
             string columnDisplayValue = ws.Cells[i, 3].Value.ToString();
-            // The trailing second semicolon is an empty statement.
-            string translatedValue = ws.Cells[i, 4].Value.ToString(); ;
+            string translatedValue = ws.Cells[i, 4].Value.ToString();
 
             UpdateConfiguration(TransformXml(GetXmlConfiguration(elemID, conn), columnDisplayValue, translatedValue, languageName).InnerXml, elemID, conn, isUnicode);
         }

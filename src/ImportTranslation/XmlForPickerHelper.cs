@@ -27,7 +27,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             {
                 // Only the text before the first "#" is kept as the display name; a segment
                 // without "#" is kept whole.
-                pickerColumnaNamesAndTheirIDs.Add(new KeyValuePair<int, string>(i, column.Split('#')[0].ToString()));
+                pickerColumnaNamesAndTheirIDs.Add(new KeyValuePair<int, string>(i, column.Split('#')[0]));
                 i++;
             }
 
