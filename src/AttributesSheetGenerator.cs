@@ -47,11 +47,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_Attriutes_FieldValidationExpressionErrorMessage(string procId, string lanId, string lanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partOne = @"  select '56' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'FieldValidationExpressionErrorMessagen' as Obj_Name,WFCON_ValidationExpressionErrorMessage as Value,"
+            string query = @"  select '56' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'FieldValidationExpressionErrorMessagen' as Obj_Name,WFCON_ValidationExpressionErrorMessage as Value,"
                              + ExportHelper.ColumnsForLanguage("56", "wfcon_id", lanId, lanName) +
                                 @" from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) where def_id=" + procId + @" 
                           ";
-            sb.AppendLine(partOne);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         /// <summary>
@@ -60,21 +60,21 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_AttachmentAttributeName(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partThree = @"  select '44' as ObjID,ACN_ID as ElemID,'Attachment attribute' as Info,'Attachment attribute name' as Obj_Name,ACN_Prompt as Value,"
+            string query = @"  select '44' as ObjID,ACN_ID as ElemID,'Attachment attribute' as Info,'Attachment attribute name' as Obj_Name,ACN_Prompt as Value,"
                                + ExportHelper.ColumnsForLanguage("44", "ACN_ID", LanID, LanName) +
                                  @" from WFAttachmentConfigs join wfdefinitions on (acn_defid=def_id) where def_id=" + ProcID + @" 
                           ";
-            sb.AppendLine(partThree);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_AttachmentAttributeDescription(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partThree = @"  select '45' as ObjID,ACN_ID as ElemID,'Attachment attribute' as Info,'Attachment attribute description' as Obj_Name,ACN_Description as Value,"
+            string query = @"  select '45' as ObjID,ACN_ID as ElemID,'Attachment attribute' as Info,'Attachment attribute description' as Obj_Name,ACN_Description as Value,"
                                + ExportHelper.ColumnsForLanguage("45", "ACN_ID", LanID, LanName) +
                                  @" from WFAttachmentConfigs join wfdefinitions on (acn_defid=def_id) where def_id=" + ProcID + @" 
                           ";
-            sb.AppendLine(partThree);
+            sb.AppendLine(query);
             return sb.ToString();
         }
 
@@ -85,11 +85,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_AttachmentAttributeDocumentationDescription(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partThree = @"  select '46' as ObjID,ACN_ID as ElemID,'Attachment attribute' as Info,'Attachment Attribut eDocumentation Description' as Obj_Name,ACN_DocumentationDescription as Value,"
+            string query = @"  select '46' as ObjID,ACN_ID as ElemID,'Attachment attribute' as Info,'Attachment Attribut eDocumentation Description' as Obj_Name,ACN_DocumentationDescription as Value,"
                                + ExportHelper.ColumnsForLanguage("46", "ACN_ID", LanID, LanName) +
                                  @" from WFAttachmentConfigs join wfdefinitions on (acn_defid=def_id) where def_id=" + ProcID + @" 
                           ";
-            sb.AppendLine(partThree);
+            sb.AppendLine(query);
             return sb.ToString();
         }
 
@@ -99,11 +99,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_Attriutes_FieldName(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partOne = @"  select '11' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'FieldName' as Obj_Name,wfcon_prompt as Value,"
+            string query = @"  select '11' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'FieldName' as Obj_Name,wfcon_prompt as Value,"
                              + ExportHelper.ColumnsForLanguage("11", "wfcon_id", LanID, LanName) +
                                 @" from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) where def_id=" + ProcID + @" 
                           ";
-            sb.AppendLine(partOne);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_Attriutes_FieldDescription(string ProcID, string LanID, string LanName)
@@ -111,21 +111,21 @@ namespace ELTADOR.BPS.TranslationImportExport
             StringBuilder sb = new StringBuilder();
             // This column has no "as Value" alias, which does not matter in a UNION ALL because
             // the first branch names the columns.
-            string partOne = @"  select '12' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'FieldDecription' as Obj_Name,wfcon_Description,"
+            string query = @"  select '12' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'FieldDecription' as Obj_Name,wfcon_Description,"
                              + ExportHelper.ColumnsForLanguage("12", "wfcon_id", LanID, LanName) +
                                 @" from WFConfigurations join wfdefinitions on (wfcon_defid=def_id)  where def_id=" + ProcID + @"  
                           ";
-            sb.AppendLine(partOne);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_Attriutes_DocumentationDescription(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partOne = @"  select '16' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'DocumentationDescription' as Obj_Name,WFCON_DocumentationDescription as Value,"
+            string query = @"  select '16' as ObjID,wfcon_id as ElemID,WFCON_Prompt as Info,'DocumentationDescription' as Obj_Name,WFCON_DocumentationDescription as Value,"
                              + ExportHelper.ColumnsForLanguage("16", "wfcon_id", LanID, LanName) +
                                 @" from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) where def_id=" + ProcID + @" 
                           ";
-            sb.AppendLine(partOne);
+            sb.AppendLine(query);
             return sb.ToString();
         }
 

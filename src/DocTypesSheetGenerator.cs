@@ -38,12 +38,12 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_DocTypeDocumentationDescription(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partTwo = @" select '20' as ObjID,dtype_id as ElemID,dtype_name as Info,'DocTypeDocumentationDescription' as Obj_Name,  DTYPE_DocumentationDescription as Value,"
+            string query = @" select '20' as ObjID,dtype_id as ElemID,dtype_name as Info,'DocTypeDocumentationDescription' as Obj_Name,  DTYPE_DocumentationDescription as Value,"
                              + ExportHelper.ColumnsForLanguage("20", "dtype_id", LanID, LanName) +
                                 @" from WFDocTypes join wfdefinitions on (dtype_defid=def_id) where def_id=" + ProcID + @"
                            
                           ";
-            sb.AppendLine(partTwo);
+            sb.AppendLine(query);
             return sb.ToString();
         } 
     }

@@ -56,71 +56,71 @@ namespace ELTADOR.BPS.TranslationImportExport
             StringBuilder sb = new StringBuilder();
             // The message body is read from WMT_PropertyValue10, subject from 3, header title from
             // 4 and subtitle from 5.
-            string partTen = @" select '40' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'TemplateEmailMessageBody' as Obj_Name,WMT_PropertyValue10 as Value,"
+            string query = @" select '40' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'TemplateEmailMessageBody' as Obj_Name,WMT_PropertyValue10 as Value,"
                              + ExportHelper.ColumnsForLanguage("40", "WMT_ID", LanID, LanName) +
                                 @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partTen);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_TemplateEmailHeaderSubtitleCC(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partNine = @" select '39' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'HeaderContentCCTasks' as Obj_Name,WMT_HeaderContentCCTasks as Value,"
+            string query = @" select '39' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'HeaderContentCCTasks' as Obj_Name,WMT_HeaderContentCCTasks as Value,"
                               + ExportHelper.ColumnsForLanguage("39", "WMT_ID", LanID, LanName) +
                                  @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partNine);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_TemplateEmailSubtitle(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partEight = @" select '38' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'Template e-mail subtitle' as Obj_Name,WMT_PropertyValue5 as Value,"
+            string query = @" select '38' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'Template e-mail subtitle' as Obj_Name,WMT_PropertyValue5 as Value,"
                               + ExportHelper.ColumnsForLanguage("38", "WMT_ID", LanID, LanName) +
                                  @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partEight);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_TemplateEmailHeaderTitleCC(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partSeven = @" select '37' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'TemplateEmailHeaderTitleCC' as Obj_Name,WMT_HeaderTitleCCTasks as Value,"
+            string query = @" select '37' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'TemplateEmailHeaderTitleCC' as Obj_Name,WMT_HeaderTitleCCTasks as Value,"
                                + ExportHelper.ColumnsForLanguage("37", "WMT_ID", LanID, LanName) +
                                 @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partSeven);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_TemplateEmailSubject(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partFive = @" select '34' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'Template e-mail subject' as Obj_Name,WMT_PropertyValue3 as Value,"
+            string query = @" select '34' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'Template e-mail subject' as Obj_Name,WMT_PropertyValue3 as Value,"
                               + ExportHelper.ColumnsForLanguage("34", "WMT_ID", LanID, LanName) +
                                 @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partFive);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_TemplateEmailHeaderTitle(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partSix = @" select '36' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'TemplateEmailHeaderTitle' as Obj_Name,WMT_PropertyValue4 as Value,"
+            string query = @" select '36' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'TemplateEmailHeaderTitle' as Obj_Name,WMT_PropertyValue4 as Value,"
                              + ExportHelper.ColumnsForLanguage("36", "WMT_ID", LanID, LanName) +
                                 @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partSix);
+            sb.AppendLine(query);
             return sb.ToString();
         }
         private static string Generate_TemplateEmailSubjectCC(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partSix = @" select '35' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'Template e-mail subject CC' as Obj_Name,WMT_SubjectCCTasks as Value,"
+            string query = @" select '35' as ObjID,WMT_ID as ElemID,WMT_NAME as Info,'Template e-mail subject CC' as Obj_Name,WMT_SubjectCCTasks as Value,"
                              + ExportHelper.ColumnsForLanguage("35", "WMT_ID", LanID, LanName) +
                                 @" from WFMessageTemplates join wfdefinitions on (WMT_DEFID=def_id)
             where WMT_DEFID=" + ProcID + " ";
-            sb.AppendLine(partSix);
+            sb.AppendLine(query);
             return sb.ToString();
         }
     }

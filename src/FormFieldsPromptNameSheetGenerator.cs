@@ -27,9 +27,9 @@ namespace ELTADOR.BPS.TranslationImportExport
         private static string Generate_FormFields_FieldName(string ProcID, string LanID, string LanName)
         {
             StringBuilder sb = new StringBuilder();
-            string partOne = @"  select wfcon_id as ElemID,WFCON_Prompt as Name from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) where def_id=" + ProcID + @" 
+            string query = @"  select wfcon_id as ElemID,WFCON_Prompt as Name from WFConfigurations join wfdefinitions on (wfcon_defid=def_id) where def_id=" + ProcID + @" 
                           ";
-            sb.AppendLine(partOne);
+            sb.AppendLine(query);
             return sb.ToString();
         }
     }

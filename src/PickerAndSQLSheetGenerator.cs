@@ -50,7 +50,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     xmlDoc.LoadXml(configValues);
                     XmlNodeList chooseNodes = xmlDoc.SelectNodes("/configuration/choose");
                     XmlNodeList sqlgridNodes = xmlDoc.SelectNodes("/configuration/sqlgrid");
-                    XmlNodeList select = xmlDoc.SelectNodes("/configuration/select");
+                    XmlNodeList selectNodes = xmlDoc.SelectNodes("/configuration/select");
                     // A single configuration can hold more than one block type, so it can add rows
                     // from each of them.
                     if (chooseNodes != null && chooseNodes.Count > 0)
@@ -61,9 +61,9 @@ namespace ELTADOR.BPS.TranslationImportExport
                     {
                         GenerateSQL(xmlDoc, dtResult, sqlgridNodes, dt, i, lanName);
                     }
-                    if (select != null && select.Count > 0)
+                    if (selectNodes != null && selectNodes.Count > 0)
                     {
-                        GenerateSQL(xmlDoc, dtResult, select, dt, i, lanName);
+                        GenerateSQL(xmlDoc, dtResult, selectNodes, dt, i, lanName);
                     }
                 }
             }
@@ -79,31 +79,31 @@ namespace ELTADOR.BPS.TranslationImportExport
         /// translations entry has the same fieldname and its language matches lanName, compared
         /// after trimming and case-sensitively.
         /// </summary>
-        internal static void GenerateSQL(XmlDocument xmlDoc, DataTable dt_temp, XmlNodeList nodes, DataTable dt, int i, string lanName)
+        internal static void GenerateSQL(XmlDocument xmlDoc, DataTable sourceTable, XmlNodeList nodes, DataTable dt, int i, string lanName)
         {
             foreach (XmlNode node in nodes)
             {
                 foreach (XmlNode displayNamesMappings in node.SelectNodes("displayNamesMappings"))
                 {
                     DataRow dr = dt.NewRow();
-                    dr["ObjID"] = dt_temp.Rows[i]["ObjID"];
-                    dr["ElemID"] = dt_temp.Rows[i]["ElemID"];
-                    dr["Info"] = dt_temp.Rows[i]["Info"];
-                    dr["Obj_Name"] = dt_temp.Rows[i]["Obj_Name"];
+                    dr["ObjID"] = sourceTable.Rows[i]["ObjID"];
+                    dr["ElemID"] = sourceTable.Rows[i]["ElemID"];
+                    dr["Info"] = sourceTable.Rows[i]["Info"];
+                    dr["Obj_Name"] = sourceTable.Rows[i]["Obj_Name"];
                     // A mapping without a columnName child throws here.
                     dr["Value"] = displayNamesMappings.SelectSingleNode("columnName").InnerText;
-                    foreach (XmlNode transalations in node.SelectNodes("translations"))
+                    foreach (XmlNode translations in node.SelectNodes("translations"))
                     {
-                        if (transalations.SelectSingleNode("fieldname") != null &&
-                            string.Equals(transalations.SelectSingleNode("fieldname").InnerText, dr["Value"].ToString(), StringComparison.InvariantCulture))
+                        if (translations.SelectSingleNode("fieldname") != null &&
+                            string.Equals(translations.SelectSingleNode("fieldname").InnerText, dr["Value"].ToString(), StringComparison.InvariantCulture))
                         {
-                            dr["Value"] = transalations.SelectSingleNode("fieldname").InnerText;
-                            if (transalations.SelectSingleNode("fieldtranslation//language") != null &&
-                                transalations.SelectSingleNode("fieldtranslation//translationValue") != null &&
-                                string.Equals(transalations.SelectSingleNode("fieldtranslation//language").InnerText.Trim(), lanName.Trim(), StringComparison.InvariantCulture))
+                            dr["Value"] = translations.SelectSingleNode("fieldname").InnerText;
+                            if (translations.SelectSingleNode("fieldtranslation//language") != null &&
+                                translations.SelectSingleNode("fieldtranslation//translationValue") != null &&
+                                string.Equals(translations.SelectSingleNode("fieldtranslation//language").InnerText.Trim(), lanName.Trim(), StringComparison.InvariantCulture))
                             {
                                 // When several translations match, the last one wins.
-                                dr[lanName] = transalations.SelectSingleNode("fieldtranslation//translationValue").InnerText;
+                                dr[lanName] = translations.SelectSingleNode("fieldtranslation//translationValue").InnerText;
                             }
                         }
                     }
@@ -118,48 +118,48 @@ namespace ELTADOR.BPS.TranslationImportExport
         /// that fieldname is compared against. For example, "a#x;b#y" gives keys 0 and 1 with
         /// values "a" and "b".
         /// </summary>
-        internal static void GeneratePicker(XmlDocument xmlDoc, DataTable dt_temp, XmlNodeList nodes, DataTable dt, int i, string lanName)
+        internal static void GeneratePicker(XmlDocument xmlDoc, DataTable sourceTable, XmlNodeList nodes, DataTable dt, int i, string lanName)
         {
-            List<KeyValuePair<int, string>> enums = new List<KeyValuePair<int, string>>();
-            XmlNodeList node = xmlDoc.SelectNodes("/configuration/choose/fields");
-            if (node != null && node.Count > 0)
+            List<KeyValuePair<int, string>> columnNamesAndTheirIDs = new List<KeyValuePair<int, string>>();
+            XmlNodeList fieldsNodes = xmlDoc.SelectNodes("/configuration/choose/fields");
+            if (fieldsNodes != null && fieldsNodes.Count > 0)
             {
-                string[] v = node[0].InnerText.Split(';');
-                int j = 0;
-                foreach (string s in v)
+                string[] fields = fieldsNodes[0].InnerText.Split(';');
+                int position = 0;
+                foreach (string field in fields)
                 {
-                    enums.Add(new KeyValuePair<int, string>(j, s.Split('#')[0]));
-                    j = j + 1;
+                    columnNamesAndTheirIDs.Add(new KeyValuePair<int, string>(position, field.Split('#')[0]));
+                    position++;
                 }
                 // Rows are produced only when the source Value itself contains a ";". A value
                 // without one adds nothing.
-                if (dt_temp.Rows[i]["Value"].ToString().Split(';').Length > 1)
+                if (sourceTable.Rows[i]["Value"].ToString().Split(';').Length > 1)
                 {
-                    foreach (XmlNode displayNamesMappings in nodes)
+                    foreach (XmlNode chooseNode in nodes)
                     {
-                        foreach (var items in enums)
+                        foreach (var items in columnNamesAndTheirIDs)
                         {
                             bool isDataFound = false;
                             DataRow dr = dt.NewRow();
-                            dr["ObjID"] = dt_temp.Rows[i]["ObjID"];
-                            dr["ElemID"] = dt_temp.Rows[i]["ElemID"];
-                            dr["Info"] = dt_temp.Rows[i]["Info"];
-                            dr["Obj_Name"] = dt_temp.Rows[i]["Obj_Name"];
+                            dr["ObjID"] = sourceTable.Rows[i]["ObjID"];
+                            dr["ElemID"] = sourceTable.Rows[i]["ElemID"];
+                            dr["Info"] = sourceTable.Rows[i]["Info"];
+                            dr["Obj_Name"] = sourceTable.Rows[i]["Obj_Name"];
                             dr["Value"] = items.Value;
-                            foreach (XmlNode transalations in displayNamesMappings.SelectNodes("translations"))
+                            foreach (XmlNode translations in chooseNode.SelectNodes("translations"))
                             {
-                                if (transalations.SelectSingleNode("fieldtranslation//translationValue") != null)
+                                if (translations.SelectSingleNode("fieldtranslation//translationValue") != null)
                                 {
                                     dr["Value"] = items.Value;
 
-                                    XmlNodeList fieldTrans = transalations.SelectNodes("fieldtranslation");
+                                    XmlNodeList fieldTrans = translations.SelectNodes("fieldtranslation");
                                     if (fieldTrans.Count > 0)
                                     {
                                         foreach (XmlNode field in fieldTrans)
                                         {
                                             if (string.Equals(field.SelectSingleNode("language").InnerText.Trim(), lanName.Trim(), StringComparison.InvariantCulture))
                                             {
-                                                string fieldName = transalations.SelectSingleNode("fieldname").InnerText;
+                                                string fieldName = translations.SelectSingleNode("fieldname").InnerText;
                                                 if (string.Equals(fieldName, items.Key.ToString(), StringComparison.InvariantCulture))
                                                 {
                                                     dr[lanName] = field.SelectSingleNode("translationValue").InnerText;

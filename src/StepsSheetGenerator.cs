@@ -23,8 +23,8 @@ namespace ELTADOR.BPS.TranslationImportExport
             scriptSteps.AppendLine(@"  from wfsteps join WorkFlows on (stp_wfid=wf_id) join wfdefinitions on (WF_WFDEFID=def_id)  where def_id=@procId 
                             ) tab order by elemid asc ,Obj_Name desc");
 
-            var dt1 = ExportHelper.GetDataTableFromSQL(conn, scriptSteps.ToString(), new SqlParameter("@procId", ProcID));
-            ws.Cells.ImportDataTable(dt1, true, "A1");
+            var dt = ExportHelper.GetDataTableFromSQL(conn, scriptSteps.ToString(), new SqlParameter("@procId", ProcID));
+            ws.Cells.ImportDataTable(dt, true, "A1");
             ExportHelper.SetStyle(ws);
         }
 

@@ -16,9 +16,9 @@ namespace ELTADOR.BPS.TranslationImportExport
             scriptSubAttributes.AppendLine(GenerateSubAttributeFieldValidationExpressionErrorMessage(LanID, LanName));
             scriptSubAttributes.AppendLine(" ) tab order by elemid asc, Obj_Name desc");
 
-            var dt1 = ExportHelper.GetDataTableFromSQL(conn, scriptSubAttributes.ToString(), new SqlParameter("@procId", ProcID));
+            var dt = ExportHelper.GetDataTableFromSQL(conn, scriptSubAttributes.ToString(), new SqlParameter("@procId", ProcID));
 
-            ws.Cells.ImportDataTable(dt1, true, "A1");
+            ws.Cells.ImportDataTable(dt, true, "A1");
             ExportHelper.SetStyle(ws);
         }
 

@@ -120,8 +120,8 @@ namespace ELTADOR.BPS.TranslationImportExport
             string query = @"  select (cast(CAST(FRM_SubworkflowsAttachmentsConfig AS NTEXT) as xml)).value('(/subworkflowsattachmentsconfig/" + nodeName + @")[1]','varchar(5000)') as Value from WorkFlows join wfdefinitions on (WF_WFDEFID=def_id) join WFStepForms on FRM_WFID = def_id where def_id=" + int.Parse(ProcID) + @"
                            
                           ";
-            var dsDataSet = ExportHelper.GetDataTableFromSQL(conn, query);
-            if (dsDataSet.Rows.Count > 0 && string.Equals(dsDataSet.Rows[0][0].ToString(), "true", System.StringComparison.InvariantCulture))
+            var dataTable = ExportHelper.GetDataTableFromSQL(conn, query);
+            if (dataTable.Rows.Count > 0 && string.Equals(dataTable.Rows[0][0].ToString(), "true", System.StringComparison.InvariantCulture))
             {
                 return true;
             }

@@ -50,34 +50,34 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                     {
                         for (int j = 0; j < xmlNodeList.Count; j++)
                         {
-                            var headerNode = xmlNodeList[j].SelectSingleNode("Prompt");
-                            var value = xmlNodeList[j].SelectSingleNode("Header");
-                            var FieldName = xmlNodeList[j].SelectSingleNode("FieldName");
+                            var promptNode = xmlNodeList[j].SelectSingleNode("Prompt");
+                            var headerNode = xmlNodeList[j].SelectSingleNode("Header");
+                            var fieldNameNode = xmlNodeList[j].SelectSingleNode("FieldName");
 
-                            string headerOdValue = string.Empty;
-                            if (value != null)
+                            string headerValue = string.Empty;
+                            if (headerNode != null)
                             {
-                                headerOdValue = value.InnerText;
+                                headerValue = headerNode.InnerText;
                             }
 
                             string FieldNameValue = string.Empty;
-                            if (FieldName != null)
+                            if (fieldNameNode != null)
                             {
-                                FieldNameValue = FieldName.InnerText;
+                                FieldNameValue = fieldNameNode.InnerText;
                             }
                                                         
                             string promptvalue = string.Empty;
-                            if (headerNode != null)
+                            if (promptNode != null)
                             {
-                                promptvalue = headerNode.InnerText;
+                                promptvalue = promptNode.InnerText;
                             }
 
-                            if (!string.IsNullOrEmpty(headerOdValue))
+                            if (!string.IsNullOrEmpty(headerValue))
                             {
                                 // The Header text holds language/value pairs: pairs are separated
                                 // by %+% and each pair is split by %^%. Example:
                                 // "en%^%Name%+%de%^%Name2" gives two pairs.
-                                string[] translations = headerOdValue.Split(new string[] { Constants.ConfigsSeparator }, System.StringSplitOptions.None);
+                                string[] translations = headerValue.Split(new string[] { Constants.ConfigsSeparator }, System.StringSplitOptions.None);
                                 bool translateFound = false;
 
                                 for (int z = 0; z < translations.Length; z++)
@@ -131,16 +131,16 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
         }
 
         /// <summary>
-        /// dt2 is the report table, and row i of it supplies ElemID and Info.
+        /// Row i of the reports table supplies ElemID and Info.
         /// </summary>
-        private static void AddRowWithEmptyTranslateValue(string lanName, DataTable dt, DataTable dt2, int i, string promptValue, string fielNameValue)
+        private static void AddRowWithEmptyTranslateValue(string lanName, DataTable dt, DataTable reportsTable, int i, string promptValue, string fieldNameValue)
         {
 
             var row = dt.NewRow();
-            row["ElemID"] = dt2.Rows[i]["ElemID"];
-            row["Info"] = dt2.Rows[i]["Info"];
+            row["ElemID"] = reportsTable.Rows[i]["ElemID"];
+            row["Info"] = reportsTable.Rows[i]["Info"];
             row["ObjName"] = "ReportColumnName";
-            row["FieldName"] = fielNameValue;
+            row["FieldName"] = fieldNameValue;
             row["PromptName"] = promptValue;
             row[lanName] = string.Empty;
             dt.Rows.Add(row);

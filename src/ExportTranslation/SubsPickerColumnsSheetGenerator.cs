@@ -49,7 +49,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
         /// Adds one row per choose node and field; a field matched in several translation entries
         /// adds a row for each match.
         /// </summary>
-        internal static void GenerateSubelementColumns(XmlDocument xmlDoc, DataTable dttemp, XmlNodeList nodes, DataTable dt, int i, string lanName)
+        internal static void GenerateSubelementColumns(XmlDocument xmlDoc, DataTable sourceTable, XmlNodeList nodes, DataTable dt, int i, string lanName)
         {
             var fieldNodes = xmlDoc.SelectNodes("/configuration/choose/fields");
 
@@ -59,32 +59,32 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
                 // Only the first fields node is read. Its text is a list separated by semicolons,
                 // and each entry's name is the part before '#'. Example: "a#x;b#y" gives keys 0
                 // and 1 with names a and b.
-                var fieldsNodes = fieldNodes[0].InnerText.Split(';');
+                var fields = fieldNodes[0].InnerText.Split(';');
 
-                var letemp = new List<KeyValuePair<int, string>>();
-                var li = 0;
-                foreach (var f in fieldsNodes)
+                var columnNamesAndTheirIDs = new List<KeyValuePair<int, string>>();
+                var position = 0;
+                foreach (var field in fields)
                 {
-                    letemp.Add(new KeyValuePair<int, string>(li, f.Split('#')[0]));
-                    li++;
+                    columnNamesAndTheirIDs.Add(new KeyValuePair<int, string>(position, field.Split('#')[0]));
+                    position++;
                 }
 
                 // The check reads the raw Value, the whole XML, so a configuration with no
                 // semicolon anywhere adds no rows.
-                if (dttemp.Rows[i]["Value"].ToString().Split(';').Length > 1)
+                if (sourceTable.Rows[i]["Value"].ToString().Split(';').Length > 1)
                 {
                     foreach (XmlNode node in nodes)
                     {
-                        foreach (var kv in letemp)
+                        foreach (var kv in columnNamesAndTheirIDs)
                         {
                             // Each match adds its own copy of dr; dr itself is added only when
                             // nothing matched.
                             var hasTranslation = false;
                             //poniewaz moze byc wiele transaltion dodaje wiele wierszy 
                             var dr = dt.NewRow();
-                            dr["SubelementName"] = dttemp.Rows[i]["SubelementName"];
-                            dr["ElemID"] = dttemp.Rows[i]["ElemID"];
-                            dr["Info"] = dttemp.Rows[i]["Info"];
+                            dr["SubelementName"] = sourceTable.Rows[i]["SubelementName"];
+                            dr["ElemID"] = sourceTable.Rows[i]["ElemID"];
+                            dr["Info"] = sourceTable.Rows[i]["Info"];
                             dr["Value"] = kv.Value;
 
                             var translations = node.SelectNodes("translations");

@@ -14,9 +14,9 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
         /// </summary>
         internal static void Generate_WorkFlows(Worksheet ws, SqlConnection conn, string ProcID, string LanID, string LanName)
         {
-            StringBuilder _builder = new StringBuilder();
-            _builder.AppendLine(Generate_WorkFlowsNames(ProcID));
-            System.Data.DataTable table = ExportHelper.GetDataTableFromSQL(conn, _builder.ToString());
+            StringBuilder sb = new StringBuilder();
+            sb.AppendLine(Generate_WorkFlowsNames(ProcID));
+            System.Data.DataTable table = ExportHelper.GetDataTableFromSQL(conn, sb.ToString());
             // The query's column aliases become the header row in row 1, with data starting in row
             // 2.
             ws.Cells.ImportDataTable(table, true, "A1");
@@ -25,17 +25,17 @@ namespace ELTADOR.BPS.TranslationImportExport.ExportTranslation
 
         private static string Generate_WorkFlowsNames(string ProcID)
         {
-            StringBuilder _sql = new StringBuilder();
+            StringBuilder sb = new StringBuilder();
             int procId;
             // A ProcID that does not parse leaves procId at 0, so the query then filters on DEF_ID
             // = 0 rather than failing.
             int.TryParse(ProcID, out procId);
             // Only the parsed integer is formatted into the SQL text, so no part of the ProcID
             // string reaches the query.
-            string buildSQL1 = string.Format(@"  select WF_ID as 'ID',DEF_Name as 'NazwaProcesu', WF_Name as 'Nazwa obiegu'  from workflows " +
+            string sqlText = string.Format(@"  select WF_ID as 'ID',DEF_Name as 'NazwaProcesu', WF_Name as 'Nazwa obiegu'  from workflows " +
               " join WFDefinitions on WF_WFDEFID = DEF_ID where DEF_ID = {0}", procId);
-            _sql.AppendLine(buildSQL1);
-            return _sql.ToString();
+            sb.AppendLine(sqlText);
+            return sb.ToString();
         }
     }
 }
