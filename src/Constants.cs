@@ -201,7 +201,7 @@ namespace ELTADOR.BPS.TranslationImportExport
 
         #region Nazwy węzłów
         /// <summary>
-        /// Wewnątrz katalogu sqlgrid/select występuje ten articulationNode
+        /// Wewnątrz katalogu sqlgrid/select występuje ten węzeł
         /// </summary>
         public const string DisplayNameMappingsNodeForSQLGrid = "displayNamesMappings";
 

@@ -17,11 +17,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[0, TranslationValueColumnNumber].Value))
             {
-                var wsName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
+                var sheetLanguageName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
 
-                if (!string.Equals(wsName.Trim(), selectedLanguageName.Trim(), System.StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(sheetLanguageName.Trim(), selectedLanguageName.Trim(), System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {wsName} != {selectedLanguageName} )",
+                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {sheetLanguageName} != {selectedLanguageName} )",
                         "Warning",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
@@ -69,11 +69,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[0, TranslationValueColumnNumber].Value))
             {
-                var wsName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
+                var sheetLanguageName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
 
-                if (!string.Equals(wsName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(sheetLanguageName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {wsName} != {selectedLanguageName} )",
+                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {sheetLanguageName} != {selectedLanguageName} )",
                         "Warning",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
@@ -85,7 +85,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, ObjIdColumnNumber].Value) &&
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, TranslationValueColumnNumber].Value))
                     {
-                        PickerAndSQLImporter.TransformAndUpdatePickerAndSQLTranslates(ws, conn, row, wsName, uniCode);
+                        PickerAndSQLImporter.TransformAndUpdatePickerAndSQLTranslates(ws, conn, row, sheetLanguageName, uniCode);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, ObjIdColumnNumber].Value) &&
@@ -97,11 +97,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[0, TranslationValueColumnNumber].Value))
             {
-                var wsName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
+                var sheetLanguageName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
 
-                if (!string.Equals(wsName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(sheetLanguageName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {wsName} != {selectedLanguageName} )",
+                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {sheetLanguageName} != {selectedLanguageName} )",
                         "Warning",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
@@ -113,7 +113,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, ElemIdColumnNumber].Value) &&
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, TranslationValueColumnNumber].Value))
                     {
-                        ReportColumnsImporter.InsertOrUpdateReportColumnTranslates(ws, conn, row, wsName, uniCode);
+                        ReportColumnsImporter.InsertOrUpdateReportColumnTranslates(ws, conn, row, sheetLanguageName, uniCode);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, ElemIdColumnNumber].Value) &&
@@ -125,11 +125,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[0, 4].Value))
             {
-                var wsName = ws.Cells[0, 4].Value.ToString();
+                var sheetLanguageName = ws.Cells[0, 4].Value.ToString();
 
-                if (!string.Equals(wsName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(sheetLanguageName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {wsName} != {selectedLanguageName} )",
+                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {sheetLanguageName} != {selectedLanguageName} )",
                         "Warning",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
@@ -141,7 +141,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value) &&
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 2].Value))
                     {
-                        BpsViewConfigurationImporter.Import(ws, conn, row, wsName, uniCode);
+                        BpsViewConfigurationImporter.Import(ws, conn, row, sheetLanguageName, uniCode);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value) &&
@@ -152,11 +152,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[0, TranslationValueColumnNumber].Value))
             {
-                var wsName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
+                var sheetLanguageName = ws.Cells[0, TranslationValueColumnNumber].Value.ToString();
 
-                if (!string.Equals(wsName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(sheetLanguageName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {wsName} != {selectedLanguageName} )",
+                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {sheetLanguageName} != {selectedLanguageName} )",
                         "Warning",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
@@ -168,7 +168,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value) && // objId
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 2].Value)) // elemColumn
                     {
-                        DashboardWidgetsImporter.Import(ws, conn, row, wsName, uniCode, selectedLanguageID);
+                        DashboardWidgetsImporter.Import(ws, conn, row, sheetLanguageName, uniCode, selectedLanguageID);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 0].Value) &&
@@ -247,11 +247,11 @@ namespace ELTADOR.BPS.TranslationImportExport
         {
             if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[0, 4].Value))
             {
-                var wsName = ws.Cells[0, 4].Value.ToString();
+                var sheetLanguageName = ws.Cells[0, 4].Value.ToString();
 
-                if (!string.Equals(wsName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
+                if (!string.Equals(sheetLanguageName, selectedLanguageName, System.StringComparison.InvariantCultureIgnoreCase))
                 {
-                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {wsName} != {selectedLanguageName} )",
+                    MessageBox.Show($"Languages Error in WorkSheet {ws.Name} : ( {sheetLanguageName} != {selectedLanguageName} )",
                         "Warning",
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
@@ -264,7 +264,7 @@ namespace ELTADOR.BPS.TranslationImportExport
                     if (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, ElemIdColumnNumber].Value) &&
                         !ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, 4].Value))
                     {
-                        SubsPickerColumnsImporter.InsertOrUpdateSubsPickerColumnsTranslates(ws, conn, row, wsName, uniCode);
+                        SubsPickerColumnsImporter.InsertOrUpdateSubsPickerColumnsTranslates(ws, conn, row, sheetLanguageName, uniCode);
                     }
                     row++;
                 } while (!ExcelHelper.IsCellNullOrEmpty(ws.Cells[row, ObjIdColumnNumber].Value) &&

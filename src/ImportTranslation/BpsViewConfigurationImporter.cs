@@ -124,8 +124,8 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         {
             var query = $@"select ARV_Sorting as Configuration from AppReportViews where ARV_ID = {int.Parse(bpsViewId)}";
             var dataTable = ExportHelper.GetDataTableFromSQL(conn, query);
-            var dataSet= dataTable.Rows[0][0].ToString();
-            return JObject.Parse(dataSet);
+            var configuration= dataTable.Rows[0][0].ToString();
+            return JObject.Parse(configuration);
         }
     }
 }

@@ -94,7 +94,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         }
 
         private static void FindAndTransformTranslationValue(string lanNameFromExcel, string translatedValue,
-            JToken? labelTranslations, string lanId, JToken checkedField, string translationNodeName)
+            JToken? labelTranslations, string lanId, JToken parentToken, string translationNodeName)
         {
             if (labelTranslations != null && labelTranslations.HasValues)
             {
@@ -108,17 +108,17 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                     }
                 }
 
-                ((JArray)checkedField[translationNodeName]).Add(JToken.FromObject(new LabelTranslation()
+                ((JArray)parentToken[translationNodeName]).Add(JToken.FromObject(new LabelTranslation()
                     { languageId = lanId, languageName = lanNameFromExcel, value = translatedValue }));
                 return;
             }
 
-            var translatations =new List<LabelTranslation>
+            var translations =new List<LabelTranslation>
             {
                 new LabelTranslation()
                     { languageId = lanId, languageName = lanNameFromExcel, value = translatedValue }
             };
-            checkedField[translationNodeName] =JToken.FromObject(translatations);
+            parentToken[translationNodeName] =JToken.FromObject(translations);
         }
 
         private static void UpdateConfiguration(JArray jsonObjectConfiguration, string elemId, SqlConnection conn,
@@ -142,9 +142,9 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
         {
             var query =
                 $@"select ADS_Configuration as Configuration from AppDashboards where ADS_ID = {int.Parse(dashboardId)}";
-            var dsDataSet = ExportHelper.GetDataTableFromSQL(conn, query);
-            var retval = dsDataSet.Rows[0][0].ToString();
-            return JArray.Parse(retval);
+            var dataTable = ExportHelper.GetDataTableFromSQL(conn, query);
+            var configuration = dataTable.Rows[0][0].ToString();
+            return JArray.Parse(configuration);
         }
     }
 }

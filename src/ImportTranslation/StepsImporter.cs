@@ -35,7 +35,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
 
             string step_id = ws.Cells[i, 2].Value.ToString();
 
-            string step_name_PL = ws.Cells[i, 3].Value.ToString();
+            string step_name = ws.Cells[i, 3].Value.ToString();
 
             string step_description = string.Empty;
 
@@ -46,7 +46,7 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                 step_description = ws.Cells[i, 4].Value.ToString();
             }
             
-            UpdateSteps(step_id, step_name_PL, step_description, conn, isUnicode);
+            UpdateSteps(step_id, step_name, step_description, conn, isUnicode);
         }
 
         /// <summary>

@@ -38,11 +38,11 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                 {
                     // Filters columns by display name, so a name appearing twice in fields yields
                     // two positions and two new translations nodes per choose node.
-                    IEnumerable<KeyValuePair<int, string>> p = from x in XmlForPickerHelper.GetFieldnameAndTranslationList(fieldsNodes[0].InnerText) where string.Equals(x.Value, columnDisplayValue) select x;
+                    IEnumerable<KeyValuePair<int, string>> matchingColumns = from x in XmlForPickerHelper.GetFieldnameAndTranslationList(fieldsNodes[0].InnerText) where string.Equals(x.Value, columnDisplayValue) select x;
                     foreach (XmlNode node in chooseNodes)
                     {
                         // Nothing is appended when no column carries the display name.
-                        foreach (KeyValuePair<int, string> item in p)
+                        foreach (KeyValuePair<int, string> item in matchingColumns)
                         {
                             XmlNode translations = xmlDoc.CreateNode(XmlNodeType.Element, "translations", null);
                             // A new translations node is added even if one for this fieldname
@@ -57,9 +57,9 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
                             XmlNode fldTrans = xmlDoc.CreateNode(XmlNodeType.Element, "fieldtranslation", null);
                             translations.AppendChild(fldTrans);
 
-                            XmlNode l1 = xmlDoc.CreateNode(XmlNodeType.Element, "language", null);
-                            l1.InnerText = language;
-                            fldTrans.AppendChild(l1);
+                            XmlNode languageNode = xmlDoc.CreateNode(XmlNodeType.Element, "language", null);
+                            languageNode.InnerText = language;
+                            fldTrans.AppendChild(languageNode);
 
                             XmlNode newTransValue = xmlDoc.CreateNode(XmlNodeType.Element, "translationValue", null);
                             newTransValue.InnerText = translatedValue;
@@ -150,9 +150,9 @@ namespace ELTADOR.BPS.TranslationImportExport.ImportTranslation
             XmlNode fldTrans = xmlDoc.CreateNode(XmlNodeType.Element, "fieldtranslation", null);
             translationNode.AppendChild(fldTrans);
 
-            XmlNode l1 = xmlDoc.CreateNode(XmlNodeType.Element, "language", null);
-            l1.InnerText = language;
-            fldTrans.AppendChild(l1);
+            XmlNode languageNode = xmlDoc.CreateNode(XmlNodeType.Element, "language", null);
+            languageNode.InnerText = language;
+            fldTrans.AppendChild(languageNode);
 
             XmlNode newTransValue = xmlDoc.CreateNode(XmlNodeType.Element, "translationValue", null);
             newTransValue.InnerText = translatedValue;
